@@ -1,12 +1,12 @@
-using bririlin.unity.ui;
-using bririlin.unity.form;
+using kairo.unity.ui;
+using kairo.unity.form;
 using surface;
 using main;
 using data;
 using game;
 using java.util;
-using bririlin.unity.util;
-using bririlin.unity;
+using kairo.unity.util;
+using kairo.unity;
 
 namespace form {
 	//=================================================================================================================
@@ -409,7 +409,7 @@ namespace form {
 				
 				if(is_clear && apdat_.player_.searchCourse_ != null && apdat_.player_.state_ != 0) {
 					var cancelEvent = Language.LT("<0>を\n探検中です", apdat_.player_.searchCourse_.GetCourse().GetArea().name_);
-					base.Push((FormBase)this.MakeDialog(cancelEvent));
+					base.Push((FormBase)MakeDialog(cancelEvent));
 					return Pop();
 				}
 			}
@@ -536,7 +536,7 @@ namespace form {
 						this.value1_ = 0;
 						if(is_cancel_move1) {
 							var message = Language.LT("現在<0>%地点にいます", (long)apdat_.player_.searchCourse_.GetSearchRatio()).Trim();
-							this.dialog_ = this.MakeDialog(message, "つづきから\tはじめから", 0);
+							this.dialog_ = MakeDialog(message, "つづきから\tはじめから", 0);
 							this.dialog_.mode_ = 2;
 							return Push(this.dialog_);
 						} else {

@@ -1,9 +1,9 @@
 using System;
 using java.lang;
 using java.util;
-using bririlin.unity.graph;
-using bririlin.unity.ui;
-using bririlin.unity.util;
+using kairo.unity.graph;
+using kairo.unity.ui;
+using kairo.unity.util;
 using data;
 using game;
 using main;

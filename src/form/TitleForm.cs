@@ -166,10 +166,10 @@ namespace form {
                             frees.Add(i);
                         }
                     }
-                    // Needs at least 3 candidates. With exactly 2 or fewer, the deterministic
-                    // fallback below is used. Each pick is removed so the two enemies never
-                    // repeat.
-                    if (2 < frees.Count) {
+                    // Needs at least 2 candidates, one for each pick. With fewer, the
+                    // deterministic fallback below is used. Each pick is removed so the two
+                    // enemies never repeat.
+                    if (1 < frees.Count) {
                         for (var i = 0; i < 2; i++) {
                             var r = AppData.GetRandInt(frees.Count);
                             var enemyType = frees[r];

@@ -1,0 +1,5 @@
+namespace sound {
+	public class ADXSoundManager {
+		public enum CancelSelect { NONE }
+	}
+}
