@@ -516,7 +516,7 @@ namespace form
 
         		if (canvas_.CheckKeyPulse(InputDevice.KEY_OK) || apdat_.IsPushSoftLabel(AppData.BTN_BACK))
         		{
-        			page_ = AppData.GetPageMax(value1_, 6) - 1;
+        			page_ = AppData.GetPageMax(value1_ + 1, 6) - 1;
         			selectY_ = (value1_ - page_ * 6) % 6;
         			processStep_ = 0;
         		}

@@ -162,8 +162,7 @@ namespace form
 					for (int k = 0; k < model.harvest_.Length; k++)
 					{
 						Harvest harvest = base.apdat_.harvestList_[(int)model.harvest_[k][1]];
-						// Type 2 matches the first test, so it never reaches the second column;
-						// this condition only ever routes types 0 and 2 left, type 1 right.
+						// Type 2 is a harvest of both kinds: it shows in both columns.
 						if (harvest.type_ == 0 || harvest.type_ == 2)
 						{
 							// This is a three-column grid of 16px cells. The fourth entry, for
@@ -175,7 +174,7 @@ namespace form
 							harvest.DrawIcon(g, x, y);
 							num6++;
 						}
-						else if (harvest.type_ == 1 || harvest.type_ == 2)
+						if (harvest.type_ == 1 || harvest.type_ == 2)
 						{
 							int x2 = 153 + num7 % 3 * 16;
 							int y2 = TYPE_REBUILD_PICTURE_BOOK + num7 / 3 * 16;
@@ -455,9 +454,9 @@ namespace form
 					for (int i = 0; i < Math.Abs(num) / 10; i++)
 					{
 						base.apdat_.resCom_.DrawSeb(g, (float)(num3 + i * 9 + 12), (float)(y + 2 - 4), TYPE_USER_SEND, 0);
-						// The offset here steps by 10 while the icons step by 9, so the half icon
-						// sits one pixel further right per full icon.
-						num4 = i * 10;
+						// The offset steps by 9 like the icons, so the half icon follows the last
+						// full icon.
+						num4 = i * 9;
 					}
 					if (Math.Abs(num) / 5 % 2 != 0)
 					{
@@ -469,7 +468,7 @@ namespace form
 					for (int j = 0; j < Math.Abs(num) / 10; j++)
 					{
 						base.apdat_.resEffect_.DrawSeb(g, (float)(num3 + j * 9 + 12), (float)(y + 2), 18, 0);
-						num4 = j * 10;
+						num4 = j * 9;
 					}
 					if (Math.Abs(num) / 5 % 2 != 0)
 					{
@@ -694,10 +693,9 @@ namespace form
 					int y = Graph.Easing(worldChip.GetDrawY(), worldChip2.GetDrawY(), ary1_.Size() * 5, frame_, TYPE_TOTAL_RANK);
 					base.apdat_.frmGame_.SetCursor(x, y, false);
 				}
-				// Landing by itself isn't enough. The finish also requires frame_ to still be
-				// below size*MENU_BATTLE_EDIT. frame_ keeps counting inside the flag2 block above,
-				// so if this window passes, the unlock below never runs.
-				if (flag && frame_ < ary1_.Size() * MENU_BATTLE_EDIT)
+				// The finish waits until every tile has landed and the cursor's pan above
+				// (size*5 frames) is over.
+				if (flag && ary1_.Size() * 5 <= frame_)
 				{
 					for (int k = 0; k < ary2_.Size(); k++)
 					{

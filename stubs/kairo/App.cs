@@ -143,6 +143,7 @@ namespace kairo.unity.ui
 			}
 			canvas_.SetKeys(keys);
 			formMan_.Update();
+			R.Library.Kairolib.Clear();
 			formMan_.DrawAllForms();
 			return formMan_.GetFormCount() > 0;
 		}
@@ -150,7 +151,7 @@ namespace kairo.unity.ui
 		public virtual void Touch(int x, int y)
 		{
 			FormBase top = formMan_.GetTopForm();
-			if (top != null) {
+			if (!R.Library.Kairolib.Touch(x, y) && top != null) {
 				top.OnTouchEvent(new TouchEvent(x, y));
 			}
 		}
