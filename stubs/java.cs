@@ -97,21 +97,6 @@ namespace java.util
 			}
 			return list_[list_.Count - 1];
 		}
-
-		public void RemoveElementAt(int index)
-		{
-			list_.RemoveAt(index);
-		}
-
-		public bool RemoveElement(object obj)
-		{
-			return list_.Remove(obj);
-		}
-
-		public int IndexOf(object obj)
-		{
-			return list_.IndexOf(obj);
-		}
 	}
 }
 

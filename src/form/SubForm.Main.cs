@@ -404,7 +404,7 @@ namespace form {
 			}
 		}
 
-		/// <summary>A rebuild's conditions: each required chip stands on the home island and the building reaches each required parameter.</summary>
+		/// <summary>A rebuild's conditions: each required chip stands on the home island and the building reaches each parameter required (above 0).</summary>
 		private bool CanRebuild(Rebuild rebuild) {
 			Vector chips = apdat_.player_.GetHomeIsland().chips_;
 			for (int i = 0; i < rebuild.requireChips_.Length; i++) {
@@ -417,7 +417,7 @@ namespace form {
 				}
 			}
 			for (int i = 0; i < rebuild.requirePoint_.Length; i++) {
-				if (chip_.building_.GetParam(i) < rebuild.requirePoint_[i]) {
+				if (0 < rebuild.requirePoint_[i] && chip_.building_.GetParam(i) < rebuild.requirePoint_[i]) {
 					return false;
 				}
 			}

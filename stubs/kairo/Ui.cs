@@ -114,19 +114,9 @@ namespace kairo.unity.ui
 			volume_[ch] = vol;
 		}
 
-		public int GetVolume(int ch)
-		{
-			return volume_[ch];
-		}
-
 		public void SetMute(int ch, bool mute)
 		{
 			mute_[ch] = mute;
-		}
-
-		public bool IsMute(int ch)
-		{
-			return mute_[ch];
 		}
 
 		public void Play(int ch, int no)

@@ -76,14 +76,6 @@ namespace kairo.unity.io
 			Directory.CreateDirectory(Path.GetDirectoryName(Path.GetFullPath(path)));
 			File.WriteAllBytes(path, data == null ? new byte[0] : data);
 		}
-
-		public static void DeleteRecord(int store, int record)
-		{
-			string path = GetPath(store, record);
-			if (File.Exists(path)) {
-				File.Delete(path);
-			}
-		}
 	}
 
 	public class StreamUtil
@@ -135,11 +127,6 @@ namespace kairo.unity.io
 		{
 			byte[] b = ReadBytes(s);
 			return b == null ? null : Encoding.UTF8.GetString(b);
-		}
-
-		public static void WriteByte(ByteArrayOutputStream s, int v)
-		{
-			s.Write(v);
 		}
 
 		public static void WriteInt(ByteArrayOutputStream s, int v)
