@@ -87,6 +87,15 @@ namespace main {
 			return v;
 		}
 
+		/// <summary>One object an entry, made from its number and fields.</summary>
+		private static T[] Make<T>(List<string[]> entries, Func<int, string[], T> make) {
+			T[] a = new T[entries.Count];
+			for (int i = 0; i < a.Length; i++) {
+				a[i] = make(i, entries[i]);
+			}
+			return a;
+		}
+
 		/// <summary>
 		/// Reads res/master.txt: one entry a line, its kind first, then tab-separated fields; the
 		/// entries of a kind are numbered in file order.
@@ -103,47 +112,22 @@ namespace main {
 				}
 				kinds[f[0]].Add(f);
 			}
-			List<string[]> k = kinds["label"];
-			softLabels_ = new string[k.Count];
-			for (int i = 0; i < k.Count; i++) softLabels_[i] = k[i][1];
-			k = kinds["balloon"];
-			BalloonTexts = new string[k.Count];
-			for (int i = 0; i < k.Count; i++) BalloonTexts[i] = k[i][1];
-			k = kinds["occupation"];
-			occupationList_ = new string[k.Count];
-			for (int i = 0; i < k.Count; i++) occupationList_[i] = k[i][1];
-			k = kinds["enemy"];
-			enemyList_ = new EnemyModel[k.Count];
-			for (int i = 0; i < k.Count; i++) enemyList_[i] = new EnemyModel(k[i]);
-			k = kinds["char"];
-			charList_ = new Character[k.Count];
-			for (int i = 0; i < k.Count; i++) charList_[i] = new Character(k[i]);
-			k = kinds["event"];
+			softLabels_ = Make(kinds["label"], (i, f) => f[1]);
+			BalloonTexts = Make(kinds["balloon"], (i, f) => f[1]);
+			occupationList_ = Make(kinds["occupation"], (i, f) => f[1]);
+			enemyList_ = Make(kinds["enemy"], (i, f) => new EnemyModel(f));
+			charList_ = Make(kinds["char"], (i, f) => new Character(f));
+			List<string[]> k = kinds["event"];
 			eventList_ = new GameEvent[int.Parse(k[k.Count - 1][1]) + 1];
 			for (int i = 0; i < k.Count; i++) eventList_[int.Parse(k[i][1])] = new GameEvent(k[i]);
-			k = kinds["harvest"];
-			harvestList_ = new Harvest[k.Count];
-			for (int i = 0; i < k.Count; i++) harvestList_[i] = new Harvest(k[i]);
-			k = kinds["chip"];
-			chipModel_ = new ChipModel[k.Count];
-			for (int i = 0; i < k.Count; i++) chipModel_[i] = new ChipModel(i, k[i]);
-			k = kinds["area"];
-			areaList_ = new Area[k.Count];
-			for (int i = 0; i < k.Count; i++) areaList_[i] = new Area(k[i]);
-			k = kinds["course"];
-			for (int i = 0; i < k.Count; i++) new Course(i, areaList_[int.Parse(k[i][1])], k[i]);
-			k = kinds["island"];
-			islandList_ = new data.Island[k.Count];
-			for (int i = 0; i < k.Count; i++) islandList_[i] = new data.Island(this, k[i]);
-			k = kinds["rebuild"];
-			rebuildList_ = new Rebuild[k.Count];
-			for (int i = 0; i < k.Count; i++) rebuildList_[i] = new Rebuild(k[i]);
-			k = kinds["trophy"];
-			trophyList_ = new Trophy[k.Count];
-			for (int i = 0; i < k.Count; i++) trophyList_[i] = new Trophy(k[i]);
-			k = kinds["worldchip"];
-			worldChipModelList_ = new WorldChipModel[k.Count];
-			for (int i = 0; i < k.Count; i++) worldChipModelList_[i] = new WorldChipModel(i, k[i]);
+			harvestList_ = Make(kinds["harvest"], (i, f) => new Harvest(f));
+			chipModel_ = Make(kinds["chip"], (i, f) => new ChipModel(i, f));
+			areaList_ = Make(kinds["area"], (i, f) => new Area(f));
+			Make(kinds["course"], (i, f) => new Course(i, areaList_[int.Parse(f[1])], f));
+			islandList_ = Make(kinds["island"], (i, f) => new data.Island(this, f));
+			rebuildList_ = Make(kinds["rebuild"], (i, f) => new Rebuild(f));
+			trophyList_ = Make(kinds["trophy"], (i, f) => new Trophy(f));
+			worldChipModelList_ = Make(kinds["worldchip"], (i, f) => new WorldChipModel(i, f));
 			worldMap_ = new WorldMap(worldChipModelList_, kinds["map"]);
 		}
 
