@@ -9,7 +9,7 @@ namespace kairo.unity.form
 		protected Canvas canvas_;
 		protected IApplication app_;
 		protected FormManager formMan_;
-		public string[] softLabels_;
+		public string[] labels_;
 
 		public FormBase()
 		{
@@ -46,7 +46,7 @@ namespace kairo.unity.form
 
 		public void SetSoftLabel(string l1, string l2, string l3, string l4)
 		{
-			softLabels_ = new string[] { l1, l2, l3, l4 };
+			labels_ = new string[] { l1, l2, l3, l4 };
 			if (canvas_ != null) {
 				canvas_.SetSoftLabel(l1, l2, l3, l4);
 			}
@@ -82,8 +82,8 @@ namespace kairo.unity.form
 			if (next != null && next != top) {
 				next.Resume();
 				IApplication app = IApplication.GetCurrentApp();
-				if (next.softLabels_ != null && app != null && app.GetCanvas() != null) {
-					string[] l = next.softLabels_;
+				if (next.labels_ != null && app != null && app.GetCanvas() != null) {
+					string[] l = next.labels_;
 					app.GetCanvas().SetSoftLabel(l[0], l[1], l[2], l[3]);
 				}
 			}

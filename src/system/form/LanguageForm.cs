@@ -29,7 +29,7 @@ namespace system.form {
 		}
 
 		/// <summary>Opens the language list on a touch of the button; false when the touch was taken.</summary>
-		public static bool OnTouchEvent(TouchEvent e) {
+		public static new bool OnTouchEvent(TouchEvent e) {
 			if (button_ == null || e.GetX() < button_[0] || e.GetY() < button_[1] || button_[0] + button_[2] <= e.GetX() || button_[1] + button_[3] <= e.GetY()) {
 				return true;
 			}
