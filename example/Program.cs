@@ -12,7 +12,6 @@ public static class Program {
 		string line;
 		while (running && (line = Console.ReadLine()) != null) {
 			string[] w = line.Trim().Split(' ');
-			int n = w.Length > 2 ? int.Parse(w[2]) : 1;
 			switch (w[0]) {
 				case "ok": running = app.Frame(InputDevice.KEY_OK); break;
 				case "up": running = app.Frame(InputDevice.KEY_UP); break;
@@ -23,7 +22,7 @@ public static class Program {
 				case "soft2": running = app.Frame(InputDevice.KEY_SOFT2); break;
 				case "pound": running = app.Frame(InputDevice.KEY_POUND); break;
 				case "hold":
-					for (int i = 0; i < n && running; i++) running = app.Frame(w[1] == "pound" ? InputDevice.KEY_POUND : 0);
+					for (int i = 0; i < int.Parse(w[2]) && running; i++) running = app.Frame(w[1] == "pound" ? InputDevice.KEY_POUND : 0);
 					break;
 				case "wait":
 					for (int i = 0; i < int.Parse(w[1]) && running; i++) running = app.Frame(0);
