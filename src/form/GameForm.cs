@@ -113,6 +113,7 @@ namespace form {
 			if (state_ == 4) {
 				g.DrawString("ワールドマップ", VIEW_X + VIEW_W / 2, VIEW_Y + 4, 2);
 				g.DrawString("道路：" + (apdat_.worldMap_.roadOpen_ ? "開通" : "未開通") + "　鉄道：" + (apdat_.worldMap_.railOpen_ ? "開通" : "未開通"), VIEW_X + VIEW_W / 2, VIEW_Y + 20, 2);
+				g.DrawString("カーソル " + mapCursorX_ + "," + mapCursorY_, VIEW_X + VIEW_W / 2, VIEW_Y + 36, 2);
 				return;
 			}
 			string[] labels = new string[rows_.Size()];
