@@ -8,13 +8,11 @@ namespace main {
 	/// helpers.
 	/// </summary>
 	public class MyFormBase : FormBase {
-		protected int formId_;
 		protected AppData apdat_;
 		protected surface.GameView view_;
 		protected SubForm dialog_;
 
 		public MyFormBase(int formId) {
-			formId_ = formId;
 			MainApp app = (MainApp)IApplication.GetCurrentApp();
 			apdat_ = app.apdat_;
 			view_ = app.view_;
