@@ -27,8 +27,8 @@ namespace form {
 		public bool refreshTopBar_;
 		private int state_, cursor_;
 		private Vector rows_;
-		/// <summary>Play time not yet counted into whole minutes, and when it was last taken.</summary>
-		private long playMillis_, lastMillis_;
+		/// <summary>The time up to which play has been counted into whole minutes.</summary>
+		private long countedMillis_;
 
 		public GameForm() : base(2) {
 		}
@@ -36,8 +36,7 @@ namespace form {
 		public override bool Init() {
 			state_ = 0;
 			cursor_ = 0;
-			playMillis_ = 0;
-			lastMillis_ = java.lang.JSystem.CurrentTimeMillis();
+			countedMillis_ = java.lang.JSystem.CurrentTimeMillis();
 			MakeRows();
 			SetSoftLabel(AppData.softLabels_[0], AppData.softLabels_[0], null, null);
 			return true;
@@ -76,11 +75,9 @@ namespace form {
 		}
 
 		public override bool Update() {
-			long now = java.lang.JSystem.CurrentTimeMillis();
-			playMillis_ += now - lastMillis_;
-			lastMillis_ = now;
-			apdat_.player_.playTime_ += (int)(playMillis_ / 60000);
-			playMillis_ %= 60000;
+			int minutes = (int)((java.lang.JSystem.CurrentTimeMillis() - countedMillis_) / 60000);
+			apdat_.player_.playTime_ += minutes;
+			countedMillis_ += minutes * 60000L;
 			MakeRows();
 			if (canvas_.CheckKeyRepeat(InputDevice.KEY_UP)) cursor_ = (cursor_ + rows_.Size() - 1) % rows_.Size();
 			if (canvas_.CheckKeyRepeat(InputDevice.KEY_DOWN)) cursor_ = (cursor_ + 1) % rows_.Size();
