@@ -624,7 +624,7 @@ namespace form
         		int sw = 223;
         		int sh = 174;
         		DrawWindow(g, sw, sh, WINDOW_OFFSET_Y,
-        			"改築条件図鑑", value1_, apdat_.rebuildList_.Length, true);
+        			"改築条件図鑑", value1_, ary1_.Size(), true);
         		apdat_.DrawBox(g, 9, 23, 204, 147);
 
         		Rebuild rebuild = (Rebuild)ary1_.ElementAt(value1_);

@@ -186,6 +186,7 @@ namespace form {
                 }
                 catch (System.Exception) {
                     objects_.RemoveAllElements();
+                    AddObject(OBJTYPE_CHAR, 240, 730, 170, 680, 3, 0, 0);
                     existsMainSave = true;
                 }
             }
