@@ -14,14 +14,14 @@ namespace form
 	{
 		private void DrawChipInfo(Graphics g)
 		{
-			int num = 223;
-			int num2 = 174;
+			int sw = 223;
+			int sh = 174;
 			ChipModel model = chip_.GetModel();
 			Building building = chip_.building_;
 			Human houseHuman = building.GetHouseHuman();
 			if (processStep_ == 0)
 			{
-				base.apdat_.DrawWindow(g, num, num2, WINDOW_OFFSET_Y, "施設情報", true);
+				base.apdat_.DrawWindow(g, sw, sh, WINDOW_OFFSET_Y, "施設情報", true);
 				g.SetColor(134, 92, TYPE_MARKET_NOTES);
 				if (Language.English())
 				{
@@ -34,7 +34,7 @@ namespace form
 					{
 						g.SetColor(AppData.COLOR_FONT_BLUE);
 						g.DrawString("収穫まで", ((!Language.English())?130:105), 25f);
-						base.apdat_.DrawMater(g, TYPE_INVEST_ISLAND, 178, 27, building.GetWorkProgressRatio());
+						base.apdat_.DrawMeter(g, TYPE_INVEST_ISLAND, 178, 27, building.GetWorkProgressRatio());
 					}
 				}
 				else
@@ -46,16 +46,16 @@ namespace form
 					TextLayout.Draw(LF("10,,"), g, "住民", (float)(Language.English() ? 94 : 111), 25f, 42f, 12f, AppData.COLOR_FONT_BLUE, 1, 32);
 					if (houseHuman != null)
 					{
-						string text = string.Empty;
+						string name = string.Empty;
 						if (houseHuman.type_ == 2)
 						{
-							text = houseHuman.enemyModel_.name_;
+							name = houseHuman.enemyModel_.name_;
 						}
 						else
 						{
-							text = houseHuman.GetCharacter().name_;
+							name = houseHuman.GetCharacter().name_;
 						}
-						TextLayout.Draw(g, text, (float)(Language.English() ? 138 : 142), 25f, 72f, 12f, Graphics.GetColorOfRGB(134, 92, TYPE_MARKET_NOTES), 1, 32);
+						TextLayout.Draw(g, name, (float)(Language.English() ? 138 : 142), 25f, 72f, 12f, Graphics.GetColorOfRGB(134, 92, TYPE_MARKET_NOTES), 1, 32);
 					}
 				}
 				base.apdat_.DrawBox(g, 9, 41, 204, 109);
@@ -102,25 +102,25 @@ namespace form
 				{
 					// When there's no guest price, the rows move down 8px (and 12px below) so the
 					// two labels sit evenly.
-					int num3 = (guestPrice > 0) ? 0 : 8;
-					base.apdat_.resCom_.DrawSeb(g, 100f, (float)(49 + num3), TYPE_LINEUP, 4);
+					int rowOffY = (guestPrice > 0) ? 0 : 8;
+					base.apdat_.resCom_.DrawSeb(g, 100f, (float)(49 + rowOffY), TYPE_LINEUP, 4);
 					if (guestPrice <= 0)
 					{
-						base.apdat_.resCom_.DrawSeb(g, 168f, (float)(50 + num3), 49, 15);
-						base.apdat_.resCom_.DrawSeb(g, 177f, (float)(50 + num3), 49, 15);
+						base.apdat_.resCom_.DrawSeb(g, 168f, (float)(50 + rowOffY), 49, 15);
+						base.apdat_.resCom_.DrawSeb(g, 177f, (float)(50 + rowOffY), 49, 15);
 					}
 					else
 					{
 						base.apdat_.DrawNumImage(g, 49, (long)guestPrice, 185, 50, 0, 4);
 						base.apdat_.resCom_.DrawSeb(g, 187f, 50f, 49, 17);
 					}
-					num3 = ((guestPrice > 0) ? 0 : 12);
-					base.apdat_.resCom_.DrawSeb(g, 100f, (float)(65 + num3), TYPE_LINEUP, 5);
+					rowOffY = ((guestPrice > 0) ? 0 : 12);
+					base.apdat_.resCom_.DrawSeb(g, 100f, (float)(65 + rowOffY), TYPE_LINEUP, 5);
 					int oneMonthCost = building.GetOneMonthCost();
 					if (oneMonthCost <= 0)
 					{
-						base.apdat_.resCom_.DrawSeb(g, 168f, (float)(66 + num3), 49, 15);
-						base.apdat_.resCom_.DrawSeb(g, 177f, (float)(66 + num3), 49, 15);
+						base.apdat_.resCom_.DrawSeb(g, 168f, (float)(66 + rowOffY), 49, 15);
+						base.apdat_.resCom_.DrawSeb(g, 177f, (float)(66 + rowOffY), 49, 15);
 					}
 					else
 					{
@@ -131,21 +131,21 @@ namespace form
 					// beyond shopHarvest_.Size() are drawn as empty grey boxes.
 					if (0 < guestPrice && base.apdat_.player_.CheckEventFlag(9))
 					{
-						int num4 = 125;
-						base.apdat_.resCom_.DrawSebAnchor(g, (float)(num4 - 2), 81f, TYPE_LINEUP, 6, 4);
+						int shopX = 125;
+						base.apdat_.resCom_.DrawSebAnchor(g, (float)(shopX - 2), 81f, TYPE_LINEUP, 6, 4);
 						for (int j = 0; j < 5; j++)
 						{
 							if (j < building.shopHarvest_.Size())
 							{
 								g.SetColor(246, 171, 109);
-								g.FillRect((float)(num4 + j * 16), 79f, 15f, 15f);
-								short num5 = ((short[])building.shopHarvest_.ElementAt(j))[0];
-								base.apdat_.harvestList_[(int)num5].DrawIcon(g, 123 + j * 16, TYPE_RECEIVED_MARKET);
+								g.FillRect((float)(shopX + j * 16), 79f, 15f, 15f);
+								short harvestIndex = ((short[])building.shopHarvest_.ElementAt(j))[0];
+								base.apdat_.harvestList_[(int)harvestIndex].DrawIcon(g, 123 + j * 16, TYPE_RECEIVED_MARKET);
 							}
 							else
 							{
 								g.SetColor(216, 192, 184);
-								g.FillRect((float)(num4 + j * 16), 79f, 15f, 15f);
+								g.FillRect((float)(shopX + j * 16), 79f, 15f, 15f);
 							}
 						}
 					}
@@ -157,8 +157,8 @@ namespace form
 					g.SetColor(222, 171, TYPE_INVEST_ISLAND);
 					g.DrawRect(95f, 59f, 53f, 35f);
 					g.DrawRect(150f, 59f, 53f, 35f);
-					int num6 = 0;
-					int num7 = 0;
+					int leftCount = 0;
+					int rightCount = 0;
 					for (int k = 0; k < model.harvest_.Length; k++)
 					{
 						Harvest harvest = base.apdat_.harvestList_[(int)model.harvest_[k][1]];
@@ -167,21 +167,21 @@ namespace form
 						{
 							// This is a three-column grid of 16px cells. The fourth entry, for
 							// example, goes to x=99, one row down.
-							int x = 99 + num6 % 3 * 16;
-							int y = TYPE_REBUILD_PICTURE_BOOK + num6 / 3 * 16;
+							int x = 99 + leftCount % 3 * 16;
+							int y = TYPE_REBUILD_PICTURE_BOOK + leftCount / 3 * 16;
 							g.SetColor(246, 171, 109);
 							g.FillRect((float)x, (float)y, 15f, 15f);
 							harvest.DrawIcon(g, x, y);
-							num6++;
+							leftCount++;
 						}
 						if (harvest.type_ == 1 || harvest.type_ == 2)
 						{
-							int x2 = 153 + num7 % 3 * 16;
-							int y2 = TYPE_REBUILD_PICTURE_BOOK + num7 / 3 * 16;
+							int x2 = 153 + rightCount % 3 * 16;
+							int y2 = TYPE_REBUILD_PICTURE_BOOK + rightCount / 3 * 16;
 							g.SetColor(105, 184, 250);
 							g.FillRect((float)x2, (float)y2, 15f, 15f);
 							harvest.DrawIcon(g, x2, y2);
-							num7++;
+							rightCount++;
 						}
 					}
 					base.apdat_.resCom_.DrawSeb(g, 98f, 51f, 44, 0);
@@ -195,18 +195,18 @@ namespace form
 				DrawExBox(g, 14, MONEY_BY_ONE_COIN, 193, 46);
 				if (model.circleEffect_ == 0)
 				{
-					int[] array = new int[]
+					int[] types = new int[]
 					{
 						0,
 						2,
 						3,
 						1
 					};
-					for (int l = 0; l < array.Length; l++)
+					for (int l = 0; l < types.Length; l++)
 					{
 						int x3 = 19 + l % 2 * 89;
 						int y3 = 108 + l / 2 * MENU_EQUIP_SHOP;
-						DrawChipParam(g, x3, y3, building, array[l]);
+						DrawChipParam(g, x3, y3, building, types[l]);
 					}
 					g.SetColor(231, 186, 95);
 					g.FillRect(104f, 101f, 1f, 44f);
@@ -214,127 +214,127 @@ namespace form
 				else
 				{
 					g.SetColor(AppData.COLOR_FONT_GRAY);
-					g.DrawString("周辺への影響", (float)(num / 2), 103f, 2);
-					int[] array2 = new int[]
+					g.DrawString("周辺への影響", (float)(sw / 2), 103f, 2);
+					int[] types = new int[]
 					{
 						0,
 						2,
 						3,
 						1
 					};
-					for (int m = 0; m < array2.Length; m++)
+					for (int m = 0; m < types.Length; m++)
 					{
-						int num8 = 23 + m % 2 * 92;
-						int num9 = 118 + m / 2 * 14;
-						base.apdat_.resCom_.DrawSeb(g, (float)num8, (float)num9, TYPE_LINEUP, array2[m]);
-						int paramRank = building.GetParamRank(array2[m]);
+						int iconX = 23 + m % 2 * 92;
+						int iconY = 118 + m / 2 * 14;
+						base.apdat_.resCom_.DrawSeb(g, (float)iconX, (float)iconY, TYPE_LINEUP, types[m]);
+						int paramRank = building.GetParamRank(types[m]);
 						if (paramRank != 0)
 						{
-							int num10 = 0;
-							int num11 = (paramRank >= 0) ? 49 : 45;
-							int num12 = (paramRank >= 0) ? 14 : MENU_BATTLE_EDIT;
+							int halfOffset = 0;
+							int iconSeb = (paramRank >= 0) ? 49 : 45;
+							int iconFrame = (paramRank >= 0) ? 14 : MENU_BATTLE_EDIT;
 							// The negative-rank sprite index is the constant MENU_BATTLE_EDIT, so
 							// this indicator row shares a sprite table with its positive
 							// counterpart.
 							for (int n = 0; n < Math.Abs(paramRank) / 10; n++)
 							{
-								base.apdat_.resCom_.DrawSeb(g, (float)(num8 + 38 + n * 9), (float)(num9 + 2), num11, num12);
+								base.apdat_.resCom_.DrawSeb(g, (float)(iconX + 38 + n * 9), (float)(iconY + 2), iconSeb, iconFrame);
 								// This offset stays at zero when the loop doesn't run, which puts
 								// a lone half icon right at the first slot (offset +9 from the
 								// base).
-								num10 = n * 9;
+								halfOffset = n * 9;
 							}
 							// Ranks count in steps of five: every full 10 draws one icon, and an
 							// odd multiple of 5 adds a half icon after them. For a rank of -25,
 							// for example, two negative icons are drawn and then a half icon.
 							if (Math.Abs(paramRank) / 5 % 2 != 0)
 							{
-								num12 = ((paramRank >= 0) ? 18 : 19);
-								base.apdat_.resCom_.DrawSeb(g, (float)(num8 + 38 + num10 + 9), (float)(num9 + 2), num11, num12);
+								iconFrame = ((paramRank >= 0) ? 18 : 19);
+								base.apdat_.resCom_.DrawSeb(g, (float)(iconX + 38 + halfOffset + 9), (float)(iconY + 2), iconSeb, iconFrame);
 							}
 						}
 					}
 				}
 				// A rebuild is offered only when the building hasn't been rebuilt and at least one
 				// rebuild option exists.
-				bool flag3 = building.rebuild_ == 0 && 0 < ary1_.Size();
+				bool canRebuild = building.rebuild_ == 0 && 0 < ary1_.Size();
 				// If both rebuild and a shop action apply, two commands are shown and selectX_
 				// picks between them. Otherwise a single command is shown, and failing that, the
 				// model's explanation.
-				bool flag4 = model.IsMenuShopChip() || model.CheckType(13);
-				string text2 = string.Empty;
+				bool hasAction = model.IsMenuShopChip() || model.CheckType(13);
+				string actionText = string.Empty;
 				if (model.CheckType(13))
 				{
-					text2 = "研究する";
+					actionText = "研究する";
 				}
 				if (model.CheckType(31))
 				{
-					text2 = "道具の購入";
+					actionText = "道具の購入";
 				}
 				if (model.CheckType(30))
 				{
-					text2 = Language.LT("<0>の購入", Player.GetPointName(Player.POINT.GOLD));
+					actionText = Language.LT("<0>の購入", Player.GetPointName(Player.POINT.GOLD));
 				}
 				if (model.CheckType(29))
 				{
-					text2 = "紹介してもらう";
+					actionText = "紹介してもらう";
 				}
-				if (flag3 && flag4)
+				if (canRebuild && hasAction)
 				{
 					g.SetColor(AppData.COLOR_FONT_BLACK);
-					DrawCommand(g, text2, num / 2 - 40, 155, 2, selectX_ == 0, selectX_ == 0, Drug(1114112));
-					DrawCommand(g, "改築する", num / 2 + 40, 155, 2, selectX_ == 1, selectX_ == 1, Drug(1114113));
+					DrawCommand(g, actionText, sw / 2 - 40, 155, 2, selectX_ == 0, selectX_ == 0, Drug(1114112));
+					DrawCommand(g, "改築する", sw / 2 + 40, 155, 2, selectX_ == 1, selectX_ == 1, Drug(1114113));
 				}
-				else if (flag3 || (flag4 && houseHuman != null && !building.IsBuild()))
+				else if (canRebuild || (hasAction && houseHuman != null && !building.IsBuild()))
 				{
 					g.SetColor(AppData.COLOR_FONT_BLACK);
-					DrawCommand(g, (!flag3)?text2:"改築する", num / 2, 155, 2, true, true, Click());
+					DrawCommand(g, (!canRebuild)?actionText:"改築する", sw / 2, 155, 2, true, true, Click());
 				}
 				else
 				{
 					g.SetColor(134, 92, TYPE_MARKET_NOTES);
-					g.DrawString(model.explain_, (float)(num / 2), 155f, 2);
+					g.DrawString(model.explain_, (float)(sw / 2), 155f, 2);
 				}
 			}
 			else if (processStep_ == 1 || processStep_ == 2)
 			{
-				base.apdat_.DrawWindow(g, num, num2, WINDOW_OFFSET_Y, "改築の選択", true);
+				base.apdat_.DrawWindow(g, sw, sh, WINDOW_OFFSET_Y, "改築の選択", true);
 				g.SetColor(AppData.COLOR_FONT_BLUE);
 				g.DrawString("住民", (float)(Language.English() ? 40 : TYPE_MASTER_LIST), 26f);
 				if (houseHuman != null)
 				{
-					string text3 = string.Empty;
+					string name = string.Empty;
 					if (houseHuman.type_ == 2)
 					{
-						text3 = houseHuman.enemyModel_.name_;
+						name = houseHuman.enemyModel_.name_;
 					}
 					else
 					{
-						text3 = houseHuman.GetCharacter().name_;
+						name = houseHuman.GetCharacter().name_;
 					}
 					g.SetColor(134, 92, TYPE_MARKET_NOTES);
-					g.DrawString(text3, 94f, 26f);
+					g.DrawString(name, 94f, 26f);
 				}
 				base.apdat_.DrawBox(g, 9, 41, 204, 109);
 				g.SetClip(12f, 43f, 85f, 105f);
-				int num13 = 0;
-				int num14 = MENU_EQUIP_SHOP;
+				int slide = 0;
+				int slideFrames = MENU_EQUIP_SHOP;
 				if (processStep_ == 2)
 				{
-					// In step 2, the "current" panel slides 88px left over num14 frames while the
+					// In step 2, the "current" panel slides 88px left over slideFrames frames while the
 					// chosen panel slides 42px, and the confirm text and button wait until the
 					// slide has finished.
-					num13 = -Graph.Easing(0, 88, num14, frame_, TYPE_TOTAL_RANK);
+					slide = -Graph.Easing(0, 88, slideFrames, frame_, TYPE_TOTAL_RANK);
 				}
 				g.SetColor(193, 180, 183);
-				g.FillRect((float)(11 + num13), 43f, 87f, 105f);
+				g.FillRect((float)(11 + slide), 43f, 87f, 105f);
 				g.SetColor(255, 255, 255);
-				g.DrawString("現在", (float)(40 + num13), 53f);
+				g.DrawString("現在", (float)(40 + slide), 53f);
 				g.SetColor(181, 126, 34);
-				g.DrawRect((float)(21 + num13), 70f, 63f, 53f);
+				g.DrawRect((float)(21 + slide), 70f, 63f, 53f);
 				g.SetColor(242, 227, 205);
-				g.DrawRect((float)(22 + num13), 71f, 61f, 51f);
-				FillRect(g, 23 + num13, TYPE_MARKET_NOTES, TYPE_MONEY_TABLE, TYPE_ACTION_MENU, new int[]
+				g.DrawRect((float)(22 + slide), 71f, 61f, 51f);
+				FillRect(g, 23 + slide, TYPE_MARKET_NOTES, TYPE_MONEY_TABLE, TYPE_ACTION_MENU, new int[]
 				{
 					172,
 					207,
@@ -345,47 +345,47 @@ namespace form
 					161,
 					177
 				}, 4);
-				model.Draw(g, 22 + num13, 93);
+				model.Draw(g, 22 + slide, 93);
 				g.SetColor(255, 255, 255);
-				TextLayout.Draw(g, chip_.GetName(), (float)(num13 + 12), 130f, 85f, 12f, Graphics.GetColorOfRGB(255, 255, 255), 6, 34);
+				TextLayout.Draw(g, chip_.GetName(), (float)(slide + 12), 130f, 85f, 12f, Graphics.GetColorOfRGB(255, 255, 255), 6, 34);
 				g.SetColor(235, 227, 229);
-				g.FillRect((float)(97 + num13), 42f, 2f, 107f);
+				g.FillRect((float)(97 + slide), 42f, 2f, 107f);
 				g.ClearClip();
 				if (processStep_ == 1)
 				{
-					for (int i2 = 0; i2 < 4; i2++)
+					for (int i = 0; i < 4; i++)
 					{
-						base.apdat_.resCom_.DrawSeb(g, (float)(92 + i2 * 5), 97f, 27, 1);
+						base.apdat_.resCom_.DrawSeb(g, (float)(92 + i * 5), 97f, 27, 1);
 					}
 				}
-				num13 = 0;
+				slide = 0;
 				if (processStep_ == 2)
 				{
-					num13 = -Graph.Easing(0, 42, num14, frame_, TYPE_TOTAL_RANK);
+					slide = -Graph.Easing(0, 42, slideFrames, frame_, TYPE_TOTAL_RANK);
 				}
 				if (processStep_ == 1)
 				{
-					TextLayout.Draw(g, Language.LT("アフター", string.Empty) + (value1_ + 1) + "/" + ary1_.Size(), (float)(109 + num13), 54f, 93f, 12f, Graphics.GetColorOfRGB(134, 92, TYPE_MARKET_NOTES), 6, 34);
+					TextLayout.Draw(g, Language.LT("アフター", string.Empty) + (value1_ + 1) + "/" + ary1_.Size(), (float)(109 + slide), 54f, 93f, 12f, Graphics.GetColorOfRGB(134, 92, TYPE_MARKET_NOTES), 6, 34);
 				}
-				else if (num14 <= frame_)
+				else if (slideFrames <= frame_)
 				{
-					TextLayout.Draw(g, "改築決定", (float)(109 + num13), 54f, 93f, 12f, Graphics.GetColorOfRGB(134, 92, TYPE_MARKET_NOTES), 6, 34);
+					TextLayout.Draw(g, "改築決定", (float)(109 + slide), 54f, 93f, 12f, Graphics.GetColorOfRGB(134, 92, TYPE_MARKET_NOTES), 6, 34);
 				}
-				DrawExBox(g, 109 + num13, TYPE_OPERATIONS, 93, TYPE_OPEN_ROAD);
-				g.SetClip((float)(109 + num13), 70f, 93f, 54f);
+				DrawExBox(g, 109 + slide, TYPE_OPERATIONS, 93, TYPE_OPEN_ROAD);
+				g.SetClip((float)(109 + slide), 70f, 93f, 54f);
 				// value1_ indexes ary1_ here, so it must stay within 0..Size-1. The counter shows
 				// it as value1_+1.
 				Rebuild rebuild = (Rebuild)ary1_.ElementAt(value1_);
 				ChipModel chipModel = base.apdat_.chipModel_[(int)rebuild.dstChip_];
 				if (rebuild.new_ == 0)
 				{
-					base.apdat_.resCom_.DrawSeb(g, (float)(112 + num13), 72f, 20);
+					base.apdat_.resCom_.DrawSeb(g, (float)(112 + slide), 72f, 20);
 				}
-				chipModel.Draw(g, 125 + num13, 94);
-				base.apdat_.resCom_.DrawSeb(g, (float)(118 + num13), 112f, TYPE_PASS_DECODE);
-				for (int j2 = 0; j2 < chipModel.houseGrade_; j2++)
+				chipModel.Draw(g, 125 + slide, 94);
+				base.apdat_.resCom_.DrawSeb(g, (float)(118 + slide), 112f, TYPE_PASS_DECODE);
+				for (int j = 0; j < chipModel.houseGrade_; j++)
 				{
-					base.apdat_.resCom_.DrawSeb(g, (float)(147 + num13 + j2 * 9), 117f, 30, 1);
+					base.apdat_.resCom_.DrawSeb(g, (float)(147 + slide + j * 9), 117f, 30, 1);
 				}
 				g.ClearClip();
 				if (processStep_ == 1)
@@ -398,14 +398,14 @@ namespace form
 						AddTouchLRPress(g, 112, 126, 96);
 					}
 					TextLayout.Draw(g, chipModel.name_, 115f, 130f, 80f, 12f, AppData.COLOR_FONT_BLUE, 6, 34);
-					g.DrawString(chipModel.explain_, (float)(num / 2), 155f, 2);
+					g.DrawString(chipModel.explain_, (float)(sw / 2), 155f, 2);
 				}
 				else
 				{
-					TextLayout.Draw(g, chipModel.name_, (float)(115 + num13), 130f, 80f, 12f, AppData.COLOR_FONT_BLACK, 6, 34);
-					if (num14 <= frame_)
+					TextLayout.Draw(g, chipModel.name_, (float)(115 + slide), 130f, 80f, 12f, AppData.COLOR_FONT_BLACK, 6, 34);
+					if (slideFrames <= frame_)
 					{
-						DrawCommand(g, "了解", num / 2, 155, 2, true, true, Click());
+						DrawCommand(g, "了解", sw / 2, 155, 2, true, true, Click());
 					}
 				}
 			}
@@ -416,14 +416,14 @@ namespace form
 			base.apdat_.resCom_.DrawSeb(g, (float)x, (float)y, TYPE_LINEUP, type);
 			// Rank is shown in tens. Types 0 and 3 clamp negatives to the zero sprite and draw a
 			// ratio bar 32px wide, where the bar's width is 32*ratio/MONEY_BY_ONE_COIN.
-			int num = build.GetParamRank(type) / 10;
+			int rank = build.GetParamRank(type) / 10;
 			if (type == 0 || type == 3)
 			{
-				if (num < 0)
+				if (rank < 0)
 				{
-					num = 0;
+					rank = 0;
 				}
-				base.apdat_.resCom_.DrawSeb(g, (float)(x + 34), (float)(y + 1), TYPE_MARKET_NOTES, num);
+				base.apdat_.resCom_.DrawSeb(g, (float)(x + 34), (float)(y + 1), TYPE_MARKET_NOTES, rank);
 				int param = build.GetParam(type);
 				base.apdat_.DrawNumImage(g, TYPE_FIND_ISLAND, (long)param, x + TYPE_LINEUP + 10, y + 3, 0, 4);
 				g.SetColor(40, 40, 40);
@@ -433,46 +433,46 @@ namespace form
 			}
 			else
 			{
-				int num2 = build.GetParam(type);
+				int param = build.GetParam(type);
 				if (type == 1)
 				{
 					// The healing stat includes the model's base house-heal power on top of the
 					// building's own parameter.
-					num2 += build.GetModel().houseHealPow_;
+					param += build.GetModel().houseHealPow_;
 				}
-				int num3 = x + 38;
-				base.apdat_.DrawNumImage(g, TYPE_FIND_ISLAND, (long)num2, num3 + 9, y + 3, 0, 4);
-				num = build.GetParamRank(type);
+				int iconX = x + 38;
+				base.apdat_.DrawNumImage(g, TYPE_FIND_ISLAND, (long)param, iconX + 9, y + 3, 0, 4);
+				rank = build.GetParamRank(type);
 				// A parameter of zero or less shows only the number, with no rank icons.
-				if (num2 <= 0)
+				if (param <= 0)
 				{
 					return;
 				}
-				int num4 = 0;
+				int halfOffset = 0;
 				if (type == 2)
 				{
-					for (int i = 0; i < Math.Abs(num) / 10; i++)
+					for (int i = 0; i < Math.Abs(rank) / 10; i++)
 					{
-						base.apdat_.resCom_.DrawSeb(g, (float)(num3 + i * 9 + 12), (float)(y + 2 - 4), TYPE_USER_SEND, 0);
+						base.apdat_.resCom_.DrawSeb(g, (float)(iconX + i * 9 + 12), (float)(y + 2 - 4), TYPE_USER_SEND, 0);
 						// The offset steps by 9 like the icons, so the half icon follows the last
 						// full icon.
-						num4 = i * 9;
+						halfOffset = i * 9;
 					}
-					if (Math.Abs(num) / 5 % 2 != 0)
+					if (Math.Abs(rank) / 5 % 2 != 0)
 					{
-						base.apdat_.resCom_.DrawSeb(g, (float)(num3 + num4 + 9 + 12), (float)(y + 2 - 4), TYPE_USER_SEND, 1);
+						base.apdat_.resCom_.DrawSeb(g, (float)(iconX + halfOffset + 9 + 12), (float)(y + 2 - 4), TYPE_USER_SEND, 1);
 					}
 				}
 				if (type == 1)
 				{
-					for (int j = 0; j < Math.Abs(num) / 10; j++)
+					for (int j = 0; j < Math.Abs(rank) / 10; j++)
 					{
-						base.apdat_.resEffect_.DrawSeb(g, (float)(num3 + j * 9 + 12), (float)(y + 2), 18, 0);
-						num4 = j * 9;
+						base.apdat_.resEffect_.DrawSeb(g, (float)(iconX + j * 9 + 12), (float)(y + 2), 18, 0);
+						halfOffset = j * 9;
 					}
-					if (Math.Abs(num) / 5 % 2 != 0)
+					if (Math.Abs(rank) / 5 % 2 != 0)
 					{
-						base.apdat_.resEffect_.DrawSeb(g, (float)(num3 + num4 + 9 + 12), (float)(y + 2), 18, 1);
+						base.apdat_.resEffect_.DrawSeb(g, (float)(iconX + halfOffset + 9 + 12), (float)(y + 2), 18, 1);
 					}
 				}
 			}
@@ -504,22 +504,22 @@ namespace form
 			{
 				processStep_ = 2;
 			}
-			WorldChip[][] array = base.apdat_.worldMap_.mapchips_;
+			WorldChip[][] mapchips = base.apdat_.worldMap_.mapchips_;
 			ary1_ = new Vector();
-			for (int i = 0; i < array.Length; i++)
+			for (int i = 0; i < mapchips.Length; i++)
 			{
-				for (int j = 0; j < array[i].Length; j++)
+				for (int j = 0; j < mapchips[i].Length; j++)
 				{
-					WorldChipModel model = array[i][j].GetModel();
+					WorldChipModel model = mapchips[i][j].GetModel();
 					// Tiles whose road or railroad value is 0 are collected in map scan order.
 					// That order decides which end the animation starts from.
 					if (mode_ == 0 && model.road_ == 0)
 					{
-						ary1_.AddElement(array[i][j]);
+						ary1_.AddElement(mapchips[i][j]);
 					}
 					else if (mode_ == 1 && model.railroad_ == 0)
 					{
-						ary1_.AddElement(array[i][j]);
+						ary1_.AddElement(mapchips[i][j]);
 					}
 				}
 			}
@@ -555,21 +555,21 @@ namespace form
 			{
 				frame_++;
 				// This pans the map cursor toward the route's first-dropping tile over
-				// MENU_EQUIP_SHOP frames. It assumes ary1_ isn't empty, because worldChip would be
+				// MENU_EQUIP_SHOP frames. It assumes ary1_ isn't empty, because first would be
 				// null otherwise.
 				if (frame_ < MENU_EQUIP_SHOP)
 				{
-					WorldChip worldChip = null;
+					WorldChip first = null;
 					if (mode_ == 1)
 					{
-						worldChip = (WorldChip)ary1_.FirstElement();
+						first = (WorldChip)ary1_.FirstElement();
 					}
 					else if (mode_ == 0)
 					{
-						worldChip = (WorldChip)ary1_.LastElement();
+						first = (WorldChip)ary1_.LastElement();
 					}
-					int x = Graph.Easing(base.apdat_.frmGame_.mapCursorX_, worldChip.GetDrawX(), MENU_EQUIP_SHOP, frame_, TYPE_TOTAL_RANK);
-					int y = Graph.Easing(base.apdat_.frmGame_.mapCursorY_, worldChip.GetDrawY(), MENU_EQUIP_SHOP, frame_, TYPE_TOTAL_RANK);
+					int x = Graph.Easing(base.apdat_.frmGame_.mapCursorX_, first.GetDrawX(), MENU_EQUIP_SHOP, frame_, TYPE_TOTAL_RANK);
+					int y = Graph.Easing(base.apdat_.frmGame_.mapCursorY_, first.GetDrawY(), MENU_EQUIP_SHOP, frame_, TYPE_TOTAL_RANK);
 					base.apdat_.frmGame_.SetCursor(x, y, false);
 				}
 				else
@@ -578,132 +578,132 @@ namespace form
 					ary2_ = new Vector();
 					for (int i = 0; i < ary1_.Size(); i++)
 					{
-						WorldChip worldChip2 = (WorldChip)ary1_.ElementAt(i);
-						int drawX = worldChip2.GetDrawX();
-						int num = worldChip2.GetDrawY() - 200;
-						int height = worldChip2.height_;
+						WorldChip tile = (WorldChip)ary1_.ElementAt(i);
+						int x = tile.GetDrawX();
+						int y = tile.GetDrawY() - 200;
+						int height = tile.height_;
 						// This is the start delay for each tile. Railways (mode 1) drop from the
 						// first tile onward, so i*3 gives 0, 3, 6 and so on. Roads drop from the
 						// last tile back, so (size-i)*3 gives the last tile a delay of 3 and the
 						// first tile size*3.
-						int plus = (mode_ != 1) ? ((ary1_.Size() - i) * 3) : (i * 3);
-						int x2 = worldChip2.GetDrawX();
-						int y2 = worldChip2.GetDrawY();
-						int minus = 0;
-						int num2 = 0;
-						int x3 = drawX;
-						int num3 = num;
-						int seb = worldChip2.GetModel().id_;
+						int delay = (mode_ != 1) ? ((ary1_.Size() - i) * 3) : (i * 3);
+						int targetX = tile.GetDrawX();
+						int targetY = tile.GetDrawY();
+						int state = 0;
+						int frame = 0;
+						int startX = x;
+						int startY = y;
+						int modelID = tile.GetModel().id_;
 						// The slots run as follows: 0 x, 1 current y (it starts 200px above the
 						// tile), 2 height, 3 delay, 4/5 target x/y, 6 state, 7 frame counter, 8/9
 						// start x/y, 10 model id. The drop loop and DrawOpenRoad use these indices
 						// by number, so the order must not change.
-						ary2_.AddElement(new int[] { drawX, num, height, plus, x2, y2, minus, num2, x3, num3, seb });
+						ary2_.AddElement(new int[] { x, y, height, delay, targetX, targetY, state, frame, startX, startY, modelID });
 					}
 					processStep_ = 3;
 				}
 			}
 			else if (processStep_ == 3)
 			{
-				int num4 = 1;
-				int num5 = 3;
-				int num6 = 5;
-				int num7 = 6;
-				int num8 = 7;
-				int num9 = 9;
-				int num10 = 10;
-				bool flag = true;
-				bool flag2 = false;
+				int slotY = 1;
+				int slotDelay = 3;
+				int slotTargetY = 5;
+				int slotState = 6;
+				int slotFrame = 7;
+				int slotStartY = 9;
+				int fallFrames = 10;
+				bool allLanded = true;
+				bool anyStarted = false;
 				for (int j = 0; j < ary2_.Size(); j++)
 				{
-					int[] array2 = (int[])ary2_.ElementAt(j);
-					// flag ends up true only when every tile has reached state 3 (landed). flag2
+					int[] tile = (int[])ary2_.ElementAt(j);
+					// allLanded ends up true only when every tile has reached state 3 (landed). anyStarted
 					// is true once any tile has left its waiting state.
-					if (array2[num7] != 3)
+					if (tile[slotState] != 3)
 					{
-						flag = false;
+						allLanded = false;
 					}
-					if (array2[num7] != 0)
+					if (tile[slotState] != 0)
 					{
-						flag2 = true;
+						anyStarted = true;
 					}
-					if (array2[num7] == 0)
+					if (tile[slotState] == 0)
 					{
 						// State 0 counts the delay down. When the delay reaches zero, the frame
 						// counter resets and the falling state begins.
-						array2[num5]--;
-						if (array2[num5] <= 0)
+						tile[slotDelay]--;
+						if (tile[slotDelay] <= 0)
 						{
-							array2[num8] = 0;
-							array2[num7] = 1;
+							tile[slotFrame] = 0;
+							tile[slotState] = 1;
 						}
 					}
-					else if (array2[num7] == 1)
+					else if (tile[slotState] == 1)
 					{
-						array2[num8]++;
-						if (array2[num8] <= num10)
+						tile[slotFrame]++;
+						if (tile[slotFrame] <= fallFrames)
 						{
-							// The drop eases from the start y to 5px below the target over num10
+							// The drop eases from the start y to 5px below the target over fallFrames
 							// frames, and the bounce back up comes next.
-							array2[num4] = Graph.Easing(array2[num9], array2[num6] + 5, num10, array2[num8], TYPE_TOTAL_RANK);
+							tile[slotY] = Graph.Easing(tile[slotStartY], tile[slotTargetY] + 5, fallFrames, tile[slotFrame], TYPE_TOTAL_RANK);
 						}
 						else
 						{
 							base.apdat_.PlaySe(27);
-							array2[num4] = array2[num6] + 5;
-							array2[num8] = 0;
-							array2[num7] = 2;
+							tile[slotY] = tile[slotTargetY] + 5;
+							tile[slotFrame] = 0;
+							tile[slotState] = 2;
 						}
 					}
-					else if (array2[num7] == 2)
+					else if (tile[slotState] == 2)
 					{
-						array2[num8]++;
-						if (array2[num8] <= num10 / 2)
+						tile[slotFrame]++;
+						if (tile[slotFrame] <= fallFrames / 2)
 						{
 							// This is the settle from the 5px overshoot back onto the target,
 							// taking half as many frames as the fall.
-							array2[num4] = Graph.Easing(array2[num6] + 5, array2[num6], num10 / 2, array2[num8], TYPE_TOTAL_RANK);
+							tile[slotY] = Graph.Easing(tile[slotTargetY] + 5, tile[slotTargetY], fallFrames / 2, tile[slotFrame], TYPE_TOTAL_RANK);
 						}
 						else
 						{
-							array2[num8] = 0;
-							array2[num4] = array2[num6];
-							array2[num7] = 3;
+							tile[slotFrame] = 0;
+							tile[slotY] = tile[slotTargetY];
+							tile[slotState] = 3;
 						}
 					}
 				}
-				if (flag2)
+				if (anyStarted)
 				{
-					WorldChip worldChip = null;
-					WorldChip worldChip2 = null;
+					WorldChip first = null;
+					WorldChip last = null;
 					if (mode_ == 1)
 					{
-						worldChip = (WorldChip)ary1_.FirstElement();
-						worldChip2 = (WorldChip)ary1_.LastElement();
+						first = (WorldChip)ary1_.FirstElement();
+						last = (WorldChip)ary1_.LastElement();
 					}
 					else if (mode_ == 0)
 					{
-						worldChip = (WorldChip)ary1_.LastElement();
-						worldChip2 = (WorldChip)ary1_.FirstElement();
+						first = (WorldChip)ary1_.LastElement();
+						last = (WorldChip)ary1_.FirstElement();
 					}
 					frame_++;
 					// While tiles are falling, the cursor pans from the first-dropping tile to the
 					// last one over size*5 frames, so it follows the drop order chosen above.
-					int x = Graph.Easing(worldChip.GetDrawX(), worldChip2.GetDrawX(), ary1_.Size() * 5, frame_, TYPE_TOTAL_RANK);
-					int y = Graph.Easing(worldChip.GetDrawY(), worldChip2.GetDrawY(), ary1_.Size() * 5, frame_, TYPE_TOTAL_RANK);
+					int x = Graph.Easing(first.GetDrawX(), last.GetDrawX(), ary1_.Size() * 5, frame_, TYPE_TOTAL_RANK);
+					int y = Graph.Easing(first.GetDrawY(), last.GetDrawY(), ary1_.Size() * 5, frame_, TYPE_TOTAL_RANK);
 					base.apdat_.frmGame_.SetCursor(x, y, false);
 				}
 				// The finish waits until every tile has landed and the cursor's pan above
 				// (size*5 frames) is over.
-				if (flag && ary1_.Size() * 5 <= frame_)
+				if (allLanded && ary1_.Size() * 5 <= frame_)
 				{
 					for (int k = 0; k < ary2_.Size(); k++)
 					{
-						int[] array3 = (int[])ary2_.ElementAt(k);
+						int[] tile = (int[])ary2_.ElementAt(k);
 						// Setting state 4 takes every tile out of the animation branches, so this
 						// block runs once before Pop.
-						array3[num7] = 4;
-						array3[num8] = 0;
+						tile[slotState] = 4;
+						tile[slotFrame] = 0;
 					}
 					if (mode_ == 1)
 					{
@@ -722,7 +722,7 @@ namespace form
 					}
 					// The map info is refreshed after the flags are set, so the newly opened route
 					// is reflected before the form closes.
-					base.apdat_.player_.UpdataMapInfo();
+					base.apdat_.player_.UpdateMapInfo();
 					return Pop();
 				}
 			}
@@ -738,10 +738,10 @@ namespace form
 			else if (processStep_ == 3)
 			{
 				g.SetClip((float)GameForm.VIEW_X, (float)GameForm.VIEW_Y, (float)GameForm.VIEW_W, (float)GameForm.VIEW_H);
-				int num = 0;
-				int num2 = 1;
-				int num3 = 2;
-				int num4 = 10;
+				int slotX = 0;
+				int slotY = 1;
+				int slotHeight = 2;
+				int slotModel = 10;
 				// This sorts ary2_ by current y in ascending order, so tiles higher on screen are
 				// drawn first and lower tiles overlap them. Because it reorders the shared vector,
 				// indices in ary2_ no longer match those in ary1_ after the first draw.
@@ -749,35 +749,35 @@ namespace form
 				{
 					for (int j = ary2_.Size() - 1; j > i; j--)
 					{
-						int[] array = (int[])ary2_.ElementAt(i);
-						int[] array2 = (int[])ary2_.ElementAt(j);
-						if (array[num2] > array2[num2])
+						int[] a = (int[])ary2_.ElementAt(i);
+						int[] b = (int[])ary2_.ElementAt(j);
+						if (a[slotY] > b[slotY])
 						{
-							ary2_.SetElementAt(array2, i);
-							ary2_.SetElementAt(array, j);
+							ary2_.SetElementAt(b, i);
+							ary2_.SetElementAt(a, j);
 						}
 					}
 				}
-				int num5 = GameForm.VIEW_X - base.apdat_.frmGame_.camX_;
-				int num6 = GameForm.VIEW_Y - base.apdat_.frmGame_.camY_;
+				int offX = GameForm.VIEW_X - base.apdat_.frmGame_.camX_;
+				int offY = GameForm.VIEW_Y - base.apdat_.frmGame_.camY_;
 				for (int k = 0; k < ary2_.Size(); k++)
 				{
-					int[] array3 = (int[])ary2_.ElementAt(k);
-					int num7 = array3[num] + (int)num5;
-					int num8 = array3[num2] + (int)num6;
-					int num9 = 0;
-					if (array3[num3] != 0)
+					int[] tile = (int[])ary2_.ElementAt(k);
+					int x = tile[slotX] + (int)offX;
+					int y = tile[slotY] + (int)offY;
+					int height = 0;
+					if (tile[slotHeight] != 0)
 					{
 						// Tiles with a height are raised by the heightList value, and a base
 						// sprite is drawn under the chip's own sprite.
-						num9 = (int)WorldMap.heightList[array3[num3]];
-						num8 -= num9;
+						height = (int)WorldMap.heightList[tile[slotHeight]];
+						y -= height;
 					}
-					if (array3[num3] != 0)
+					if (tile[slotHeight] != 0)
 					{
-						base.apdat_.resWorldChip_.DrawSeb(g, (float)num7, (float)num8, 0, array3[num3]);
+						base.apdat_.resWorldChip_.DrawSeb(g, (float)x, (float)y, 0, tile[slotHeight]);
 					}
-					base.apdat_.resWorldChip_.DrawSeb(g, (float)num7, (float)num8, (int)base.apdat_.worldChipModelList_[(int)array3[num4]].seb_);
+					base.apdat_.resWorldChip_.DrawSeb(g, (float)x, (float)y, (int)base.apdat_.worldChipModelList_[(int)tile[slotModel]].seb_);
 				}
 				g.ClearClip();
 			}

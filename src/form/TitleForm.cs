@@ -644,7 +644,7 @@ namespace form {
                             var btnX = view_.GetGameWidth() - btnW;
                             var btnY = view_.GetGameHeight() - btnH - 6;
 
-                            var bounds = BillingForm.DrawAdOffButtoan(g, btnX, btnY, btnW, btnH, frame_ / 10 % 2);
+                            var bounds = BillingForm.DrawAdOffButton(g, btnX, btnY, btnW, btnH, frame_ / 10 % 2);
                             if (bounds != null) {
                                 // Touch id 2490368 matches the SetTouchValue case that sets
                                 // adOffMarket_.

@@ -130,7 +130,7 @@ namespace game {
 		}
 
 		/// <summary>Brings the world map's opened routes in line with the event flags.</summary>
-		public void UpdataMapInfo() {
+		public void UpdateMapInfo() {
 			ap_.worldMap_.roadOpen_ = CheckEventFlag(2);
 			ap_.worldMap_.railOpen_ = CheckEventFlag(3);
 		}

@@ -285,7 +285,7 @@ namespace main {
 		}
 
 		/// <summary>A 32-pixel gauge filled to ratio percent.</summary>
-		public void DrawMater(Graphics g, int kind, int x, int y, int ratio) {
+		public void DrawMeter(Graphics g, int kind, int x, int y, int ratio) {
 			g.SetColor(40, 40, 40);
 			g.FillRect(x, y, 32, 3);
 			g.SetColor(0, 218, 157);

@@ -36,7 +36,7 @@ namespace system.form {
 		}
 
 		/// <summary>Draws the remove-ads button and returns its bounds (x, y, w, h).</summary>
-		public static int[] DrawAdOffButtoan(Graphics g, int x, int y, int w, int h, int frame) {
+		public static int[] DrawAdOffButton(Graphics g, int x, int y, int w, int h, int frame) {
 			g.SetColor(frame == 0 ? Graphics.GetColorOfRGB(255, 120, 80) : Graphics.GetColorOfRGB(255, 150, 110));
 			g.FillRect(x, y, w, h);
 			g.SetColor(255, 255, 255);
