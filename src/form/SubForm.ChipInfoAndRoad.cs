@@ -22,19 +22,19 @@ namespace form
 			if (processStep_ == 0)
 			{
 				base.apdat_.DrawWindow(g, sw, sh, WINDOW_OFFSET_Y, "施設情報", true);
-				g.SetColor(134, 92, TYPE_MARKET_NOTES);
+				g.SetColor(134, 92, 72);
 				if (Language.English())
 				{
 					g.PushFont(10);
 				}
-				TextLayout.Draw(g, chip_.GetModel().name_, 22f, 25f, 68f, 12f, Graphics.GetColorOfRGB(134, 92, TYPE_MARKET_NOTES), 6, 32);
+				TextLayout.Draw(g, chip_.GetModel().name_, 22f, 25f, 68f, 12f, Graphics.GetColorOfRGB(134, 92, 72), 6, 32);
 				if (houseHuman == null)
 				{
 					if (model.IsHarvest())
 					{
 						g.SetColor(AppData.COLOR_FONT_BLUE);
 						g.DrawString("収穫まで", ((!Language.English())?130:105), 25f);
-						base.apdat_.DrawMeter(g, TYPE_INVEST_ISLAND, 178, 27, building.GetWorkProgressRatio());
+						base.apdat_.DrawMeter(g, 57, 178, 27, building.GetWorkProgressRatio());
 					}
 				}
 				else
@@ -55,7 +55,7 @@ namespace form
 						{
 							name = houseHuman.GetCharacter().name_;
 						}
-						TextLayout.Draw(g, name, (float)(Language.English() ? 138 : 142), 25f, 72f, 12f, Graphics.GetColorOfRGB(134, 92, TYPE_MARKET_NOTES), 1, 32);
+						TextLayout.Draw(g, name, (float)(Language.English() ? 138 : 142), 25f, 72f, 12f, Graphics.GetColorOfRGB(134, 92, 72), 1, 32);
 					}
 				}
 				base.apdat_.DrawBox(g, 9, 41, 204, 109);
@@ -64,7 +64,7 @@ namespace form
 				g.SetColor(242, 227, 205);
 				g.DrawRect(15f, 45f, 74f, 51f);
 				g.SetClip(16f, 46f, 73f, 50f);
-				FillRect(g, 16, 46, TYPE_USER_SEND, TYPE_ARRIVE_ISLAND, new int[]
+				FillRect(g, 16, 46, 73, 50, new int[]
 				{
 					172,
 					207,
@@ -75,25 +75,25 @@ namespace form
 					161,
 					177
 				}, 4);
-				model.Draw(g, 22, TYPE_SHOW_RESERVE_CASKET);
+				model.Draw(g, 22, 67);
 				if (houseHuman != null)
 				{
 					if (houseHuman.type_ == 2)
 					{
-						houseHuman.enemyModel_.Draw(g, 28, TYPE_BONUS_OLDPURCHASE, 0, 2, 0);
+						houseHuman.enemyModel_.Draw(g, 28, 92, 0, 2, 0);
 					}
 					else
 					{
-						houseHuman.GetCharacter().Draw(g, 28, TYPE_BONUS_OLDPURCHASE, 1, 0);
+						houseHuman.GetCharacter().Draw(g, 28, 92, 1, 0);
 					}
 				}
-				base.apdat_.resCom_.DrawSeb(g, 17f, 85f, TYPE_PASS_DECODE);
+				base.apdat_.resCom_.DrawSeb(g, 17f, 85f, 82);
 				for (int i = 0; i < model.houseGrade_; i++)
 				{
 					base.apdat_.resCom_.DrawSeb(g, (float)(46 + i * 9), 90f, 30, 1);
 				}
 				g.ClearClip();
-				DrawExBox(g, 92, 44, 115, TYPE_OPEN_ROAD);
+				DrawExBox(g, 92, 44, 115, 53);
 				int guestPrice = building.GetGuestPrice();
 				// The fee block shows for chips with no circle effect, or for non-harvest chips
 				// that charge a guest price. Any other harvest chip shows its yield lists instead,
@@ -103,7 +103,7 @@ namespace form
 					// When there's no guest price, the rows move down 8px (and 12px below) so the
 					// two labels sit evenly.
 					int rowOffY = (guestPrice > 0) ? 0 : 8;
-					base.apdat_.resCom_.DrawSeb(g, 100f, (float)(49 + rowOffY), TYPE_LINEUP, 4);
+					base.apdat_.resCom_.DrawSeb(g, 100f, (float)(49 + rowOffY), 71, 4);
 					if (guestPrice <= 0)
 					{
 						base.apdat_.resCom_.DrawSeb(g, 168f, (float)(50 + rowOffY), 49, 15);
@@ -115,7 +115,7 @@ namespace form
 						base.apdat_.resCom_.DrawSeb(g, 187f, 50f, 49, 17);
 					}
 					rowOffY = ((guestPrice > 0) ? 0 : 12);
-					base.apdat_.resCom_.DrawSeb(g, 100f, (float)(65 + rowOffY), TYPE_LINEUP, 5);
+					base.apdat_.resCom_.DrawSeb(g, 100f, (float)(65 + rowOffY), 71, 5);
 					int oneMonthCost = building.GetOneMonthCost();
 					if (oneMonthCost <= 0)
 					{
@@ -132,7 +132,7 @@ namespace form
 					if (0 < guestPrice && base.apdat_.player_.CheckEventFlag(9))
 					{
 						int shopX = 125;
-						base.apdat_.resCom_.DrawSebAnchor(g, (float)(shopX - 2), 81f, TYPE_LINEUP, 6, 4);
+						base.apdat_.resCom_.DrawSebAnchor(g, (float)(shopX - 2), 81f, 71, 6, 4);
 						for (int j = 0; j < 5; j++)
 						{
 							if (j < building.shopHarvest_.Size())
@@ -140,7 +140,7 @@ namespace form
 								g.SetColor(246, 171, 109);
 								g.FillRect((float)(shopX + j * 16), 79f, 15f, 15f);
 								short harvestIndex = ((short[])building.shopHarvest_.ElementAt(j))[0];
-								base.apdat_.harvestList_[(int)harvestIndex].DrawIcon(g, 123 + j * 16, TYPE_RECEIVED_MARKET);
+								base.apdat_.harvestList_[(int)harvestIndex].DrawIcon(g, 123 + j * 16, 77);
 							}
 							else
 							{
@@ -154,7 +154,7 @@ namespace form
 				{
 					g.SetColor(AppData.COLOR_FONT_GRAY);
 					g.DrawString("獲れるもの", 149f, 47f, 2);
-					g.SetColor(222, 171, TYPE_INVEST_ISLAND);
+					g.SetColor(222, 171, 57);
 					g.DrawRect(95f, 59f, 53f, 35f);
 					g.DrawRect(150f, 59f, 53f, 35f);
 					int leftCount = 0;
@@ -168,7 +168,7 @@ namespace form
 							// This is a three-column grid of 16px cells. The fourth entry, for
 							// example, goes to x=99, one row down.
 							int x = 99 + leftCount % 3 * 16;
-							int y = TYPE_REBUILD_PICTURE_BOOK + leftCount / 3 * 16;
+							int y = 63 + leftCount / 3 * 16;
 							g.SetColor(246, 171, 109);
 							g.FillRect((float)x, (float)y, 15f, 15f);
 							harvest.DrawIcon(g, x, y);
@@ -177,7 +177,7 @@ namespace form
 						if (harvest.type_ == 1 || harvest.type_ == 2)
 						{
 							int x2 = 153 + rightCount % 3 * 16;
-							int y2 = TYPE_REBUILD_PICTURE_BOOK + rightCount / 3 * 16;
+							int y2 = 63 + rightCount / 3 * 16;
 							g.SetColor(105, 184, 250);
 							g.FillRect((float)x2, (float)y2, 15f, 15f);
 							harvest.DrawIcon(g, x2, y2);
@@ -192,7 +192,7 @@ namespace form
 					g.SetColor(AppData.COLOR_FONT_GRAY);
 					g.DrawString("収穫できません", 108f, 66f);
 				}
-				DrawExBox(g, 14, MONEY_BY_ONE_COIN, 193, 46);
+				DrawExBox(g, 14, 100, 193, 46);
 				if (model.circleEffect_ == 0)
 				{
 					int[] types = new int[]
@@ -205,7 +205,7 @@ namespace form
 					for (int l = 0; l < types.Length; l++)
 					{
 						int x3 = 19 + l % 2 * 89;
-						int y3 = 108 + l / 2 * MENU_EQUIP_SHOP;
+						int y3 = 108 + l / 2 * 20;
 						DrawChipParam(g, x3, y3, building, types[l]);
 					}
 					g.SetColor(231, 186, 95);
@@ -226,16 +226,13 @@ namespace form
 					{
 						int iconX = 23 + m % 2 * 92;
 						int iconY = 118 + m / 2 * 14;
-						base.apdat_.resCom_.DrawSeb(g, (float)iconX, (float)iconY, TYPE_LINEUP, types[m]);
+						base.apdat_.resCom_.DrawSeb(g, (float)iconX, (float)iconY, 71, types[m]);
 						int paramRank = building.GetParamRank(types[m]);
 						if (paramRank != 0)
 						{
 							int halfOffset = 0;
 							int iconSeb = (paramRank >= 0) ? 49 : 45;
-							int iconFrame = (paramRank >= 0) ? 14 : MENU_BATTLE_EDIT;
-							// The negative-rank sprite index is the constant MENU_BATTLE_EDIT, so
-							// this indicator row shares a sprite table with its positive
-							// counterpart.
+							int iconFrame = (paramRank >= 0) ? 14 : 15;
 							for (int n = 0; n < Math.Abs(paramRank) / 10; n++)
 							{
 								base.apdat_.resCom_.DrawSeb(g, (float)(iconX + 38 + n * 9), (float)(iconY + 2), iconSeb, iconFrame);
@@ -292,7 +289,7 @@ namespace form
 				}
 				else
 				{
-					g.SetColor(134, 92, TYPE_MARKET_NOTES);
+					g.SetColor(134, 92, 72);
 					g.DrawString(model.explain_, (float)(sw / 2), 155f, 2);
 				}
 			}
@@ -300,7 +297,7 @@ namespace form
 			{
 				base.apdat_.DrawWindow(g, sw, sh, WINDOW_OFFSET_Y, "改築の選択", true);
 				g.SetColor(AppData.COLOR_FONT_BLUE);
-				g.DrawString("住民", (float)(Language.English() ? 40 : TYPE_MASTER_LIST), 26f);
+				g.DrawString("住民", (float)(Language.English() ? 40 : 64), 26f);
 				if (houseHuman != null)
 				{
 					string name = string.Empty;
@@ -312,19 +309,19 @@ namespace form
 					{
 						name = houseHuman.GetCharacter().name_;
 					}
-					g.SetColor(134, 92, TYPE_MARKET_NOTES);
+					g.SetColor(134, 92, 72);
 					g.DrawString(name, 94f, 26f);
 				}
 				base.apdat_.DrawBox(g, 9, 41, 204, 109);
 				g.SetClip(12f, 43f, 85f, 105f);
 				int slide = 0;
-				int slideFrames = MENU_EQUIP_SHOP;
+				int slideFrames = 20;
 				if (processStep_ == 2)
 				{
 					// In step 2, the "current" panel slides 88px left over slideFrames frames while the
 					// chosen panel slides 42px, and the confirm text and button wait until the
 					// slide has finished.
-					slide = -Graph.Easing(0, 88, slideFrames, frame_, TYPE_TOTAL_RANK);
+					slide = -Graph.Easing(0, 88, slideFrames, frame_, 87);
 				}
 				g.SetColor(193, 180, 183);
 				g.FillRect((float)(11 + slide), 43f, 87f, 105f);
@@ -334,7 +331,7 @@ namespace form
 				g.DrawRect((float)(21 + slide), 70f, 63f, 53f);
 				g.SetColor(242, 227, 205);
 				g.DrawRect((float)(22 + slide), 71f, 61f, 51f);
-				FillRect(g, 23 + slide, TYPE_MARKET_NOTES, TYPE_MONEY_TABLE, TYPE_ACTION_MENU, new int[]
+				FillRect(g, 23 + slide, 72, 60, 45, new int[]
 				{
 					172,
 					207,
@@ -361,17 +358,17 @@ namespace form
 				slide = 0;
 				if (processStep_ == 2)
 				{
-					slide = -Graph.Easing(0, 42, slideFrames, frame_, TYPE_TOTAL_RANK);
+					slide = -Graph.Easing(0, 42, slideFrames, frame_, 87);
 				}
 				if (processStep_ == 1)
 				{
-					TextLayout.Draw(g, Language.LT("アフター", string.Empty) + (value1_ + 1) + "/" + ary1_.Size(), (float)(109 + slide), 54f, 93f, 12f, Graphics.GetColorOfRGB(134, 92, TYPE_MARKET_NOTES), 6, 34);
+					TextLayout.Draw(g, Language.LT("アフター", string.Empty) + (value1_ + 1) + "/" + ary1_.Size(), (float)(109 + slide), 54f, 93f, 12f, Graphics.GetColorOfRGB(134, 92, 72), 6, 34);
 				}
 				else if (slideFrames <= frame_)
 				{
-					TextLayout.Draw(g, "改築決定", (float)(109 + slide), 54f, 93f, 12f, Graphics.GetColorOfRGB(134, 92, TYPE_MARKET_NOTES), 6, 34);
+					TextLayout.Draw(g, "改築決定", (float)(109 + slide), 54f, 93f, 12f, Graphics.GetColorOfRGB(134, 92, 72), 6, 34);
 				}
-				DrawExBox(g, 109 + slide, TYPE_OPERATIONS, 93, TYPE_OPEN_ROAD);
+				DrawExBox(g, 109 + slide, 70, 93, 53);
 				g.SetClip((float)(109 + slide), 70f, 93f, 54f);
 				// value1_ indexes ary1_ here, so it must stay within 0..Size-1. The counter shows
 				// it as value1_+1.
@@ -382,7 +379,7 @@ namespace form
 					base.apdat_.resCom_.DrawSeb(g, (float)(112 + slide), 72f, 20);
 				}
 				chipModel.Draw(g, 125 + slide, 94);
-				base.apdat_.resCom_.DrawSeb(g, (float)(118 + slide), 112f, TYPE_PASS_DECODE);
+				base.apdat_.resCom_.DrawSeb(g, (float)(118 + slide), 112f, 82);
 				for (int j = 0; j < chipModel.houseGrade_; j++)
 				{
 					base.apdat_.resCom_.DrawSeb(g, (float)(147 + slide + j * 9), 117f, 30, 1);
@@ -413,9 +410,9 @@ namespace form
 
 		private void DrawChipParam(Graphics g, int x, int y, Building build, int type)
 		{
-			base.apdat_.resCom_.DrawSeb(g, (float)x, (float)y, TYPE_LINEUP, type);
+			base.apdat_.resCom_.DrawSeb(g, (float)x, (float)y, 71, type);
 			// Rank is shown in tens. Types 0 and 3 clamp negatives to the zero sprite and draw a
-			// ratio bar 32px wide, where the bar's width is 32*ratio/MONEY_BY_ONE_COIN.
+			// ratio bar 32px wide, where the bar's width is 32*ratio/100.
 			int rank = build.GetParamRank(type) / 10;
 			if (type == 0 || type == 3)
 			{
@@ -423,13 +420,13 @@ namespace form
 				{
 					rank = 0;
 				}
-				base.apdat_.resCom_.DrawSeb(g, (float)(x + 34), (float)(y + 1), TYPE_MARKET_NOTES, rank);
+				base.apdat_.resCom_.DrawSeb(g, (float)(x + 34), (float)(y + 1), 72, rank);
 				int param = build.GetParam(type);
-				base.apdat_.DrawNumImage(g, TYPE_FIND_ISLAND, (long)param, x + TYPE_LINEUP + 10, y + 3, 0, 4);
+				base.apdat_.DrawNumImage(g, 83, (long)param, x + 71 + 10, y + 3, 0, 4);
 				g.SetColor(40, 40, 40);
-				g.FillRect((float)(x + TYPE_ITEM_MENU), (float)(y + 13 - 3), 32f, 2f);
+				g.FillRect((float)(x + 49), (float)(y + 13 - 3), 32f, 2f);
 				g.SetColor(0, 218, 157);
-				g.FillRect((float)(x + TYPE_ITEM_MENU), (float)(y + 13 - 3), (float)(32 * build.GetParamRatio(type) / MONEY_BY_ONE_COIN), 2f);
+				g.FillRect((float)(x + 49), (float)(y + 13 - 3), (float)(32 * build.GetParamRatio(type) / 100), 2f);
 			}
 			else
 			{
@@ -441,7 +438,7 @@ namespace form
 					param += build.GetModel().houseHealPow_;
 				}
 				int iconX = x + 38;
-				base.apdat_.DrawNumImage(g, TYPE_FIND_ISLAND, (long)param, iconX + 9, y + 3, 0, 4);
+				base.apdat_.DrawNumImage(g, 83, (long)param, iconX + 9, y + 3, 0, 4);
 				rank = build.GetParamRank(type);
 				// A parameter of zero or less shows only the number, with no rank icons.
 				if (param <= 0)
@@ -453,14 +450,14 @@ namespace form
 				{
 					for (int i = 0; i < Math.Abs(rank) / 10; i++)
 					{
-						base.apdat_.resCom_.DrawSeb(g, (float)(iconX + i * 9 + 12), (float)(y + 2 - 4), TYPE_USER_SEND, 0);
+						base.apdat_.resCom_.DrawSeb(g, (float)(iconX + i * 9 + 12), (float)(y + 2 - 4), 73, 0);
 						// The offset steps by 9 like the icons, so the half icon follows the last
 						// full icon.
 						halfOffset = i * 9;
 					}
 					if (Math.Abs(rank) / 5 % 2 != 0)
 					{
-						base.apdat_.resCom_.DrawSeb(g, (float)(iconX + halfOffset + 9 + 12), (float)(y + 2 - 4), TYPE_USER_SEND, 1);
+						base.apdat_.resCom_.DrawSeb(g, (float)(iconX + halfOffset + 9 + 12), (float)(y + 2 - 4), 73, 1);
 					}
 				}
 				if (type == 1)
@@ -555,9 +552,9 @@ namespace form
 			{
 				frame_++;
 				// This pans the map cursor toward the route's first-dropping tile over
-				// MENU_EQUIP_SHOP frames. It assumes ary1_ isn't empty, because first would be
+				// 20 frames. It assumes ary1_ isn't empty, because first would be
 				// null otherwise.
-				if (frame_ < MENU_EQUIP_SHOP)
+				if (frame_ < 20)
 				{
 					WorldChip first = null;
 					if (mode_ == 1)
@@ -568,8 +565,8 @@ namespace form
 					{
 						first = (WorldChip)ary1_.LastElement();
 					}
-					int x = Graph.Easing(base.apdat_.frmGame_.mapCursorX_, first.GetDrawX(), MENU_EQUIP_SHOP, frame_, TYPE_TOTAL_RANK);
-					int y = Graph.Easing(base.apdat_.frmGame_.mapCursorY_, first.GetDrawY(), MENU_EQUIP_SHOP, frame_, TYPE_TOTAL_RANK);
+					int x = Graph.Easing(base.apdat_.frmGame_.mapCursorX_, first.GetDrawX(), 20, frame_, 87);
+					int y = Graph.Easing(base.apdat_.frmGame_.mapCursorY_, first.GetDrawY(), 20, frame_, 87);
 					base.apdat_.frmGame_.SetCursor(x, y, false);
 				}
 				else
@@ -645,7 +642,7 @@ namespace form
 						{
 							// The drop eases from the start y to 5px below the target over fallFrames
 							// frames, and the bounce back up comes next.
-							tile[slotY] = Graph.Easing(tile[slotStartY], tile[slotTargetY] + 5, fallFrames, tile[slotFrame], TYPE_TOTAL_RANK);
+							tile[slotY] = Graph.Easing(tile[slotStartY], tile[slotTargetY] + 5, fallFrames, tile[slotFrame], 87);
 						}
 						else
 						{
@@ -662,7 +659,7 @@ namespace form
 						{
 							// This is the settle from the 5px overshoot back onto the target,
 							// taking half as many frames as the fall.
-							tile[slotY] = Graph.Easing(tile[slotTargetY] + 5, tile[slotTargetY], fallFrames / 2, tile[slotFrame], TYPE_TOTAL_RANK);
+							tile[slotY] = Graph.Easing(tile[slotTargetY] + 5, tile[slotTargetY], fallFrames / 2, tile[slotFrame], 87);
 						}
 						else
 						{
@@ -689,8 +686,8 @@ namespace form
 					frame_++;
 					// While tiles are falling, the cursor pans from the first-dropping tile to the
 					// last one over size*5 frames, so it follows the drop order chosen above.
-					int x = Graph.Easing(first.GetDrawX(), last.GetDrawX(), ary1_.Size() * 5, frame_, TYPE_TOTAL_RANK);
-					int y = Graph.Easing(first.GetDrawY(), last.GetDrawY(), ary1_.Size() * 5, frame_, TYPE_TOTAL_RANK);
+					int x = Graph.Easing(first.GetDrawX(), last.GetDrawX(), ary1_.Size() * 5, frame_, 87);
+					int y = Graph.Easing(first.GetDrawY(), last.GetDrawY(), ary1_.Size() * 5, frame_, 87);
 					base.apdat_.frmGame_.SetCursor(x, y, false);
 				}
 				// The finish waits until every tile has landed and the cursor's pan above

@@ -91,7 +91,7 @@ namespace form
         		// 新規
         		if (tr.new_ == 0)
         		{
-        			apdat_.resCom_.DrawSeb(g, x + 8 - 2, y + 8 - 6, SubForm.MENU_EQUIP_SHOP); // 新
+        			apdat_.resCom_.DrawSeb(g, x + 8 - 2, y + 8 - 6, 20); // 新
         		}
 
         		// 達成
@@ -111,19 +111,19 @@ namespace form
         		}
 
         		// 達成年月
-        		apdat_.DrawNumImage(g, SubForm.TYPE_ITEM_MENU, tr.GetClearYear(), x + 152, y + 18, 0, 4);
+        		apdat_.DrawNumImage(g, 49, tr.GetClearYear(), x + 152, y + 18, 0, 4);
         		apdat_.resGame_.DrawSeb(g, x + 154, y + 18, 2, 0);
-        		apdat_.DrawNumImage(g, SubForm.TYPE_ITEM_MENU, tr.GetClearMonth(), x + 179, y + 18, 0, 4);
+        		apdat_.DrawNumImage(g, 49, tr.GetClearMonth(), x + 179, y + 18, 0, 4);
         		apdat_.resGame_.DrawSeb(g, x + 182, y + 18, 2, 1);
         	}
         	else
         	{
         		// 未達成
-        		apdat_.resCom_.DrawSeb(g, x + 137 - 1, y + 19, SubForm.TYPE_ITEM_MENU, SubForm.MENU_BATTLE_EDIT); // －
-        		apdat_.resCom_.DrawSeb(g, x + 146 - 1, y + 19, SubForm.TYPE_ITEM_MENU, SubForm.MENU_BATTLE_EDIT); // －
+        		apdat_.resCom_.DrawSeb(g, x + 137 - 1, y + 19, 49, 15); // －
+        		apdat_.resCom_.DrawSeb(g, x + 146 - 1, y + 19, 49, 15); // －
         		apdat_.resGame_.DrawSeb(g, x + 154, y + 18, 2, 0);
-        		apdat_.resCom_.DrawSeb(g, x + 165 - 1, y + 19, SubForm.TYPE_ITEM_MENU, SubForm.MENU_BATTLE_EDIT); // －
-        		apdat_.resCom_.DrawSeb(g, x + 174 - 1, y + 19, SubForm.TYPE_ITEM_MENU, SubForm.MENU_BATTLE_EDIT); // －
+        		apdat_.resCom_.DrawSeb(g, x + 165 - 1, y + 19, 49, 15); // －
+        		apdat_.resCom_.DrawSeb(g, x + 174 - 1, y + 19, 49, 15); // －
         		apdat_.resGame_.DrawSeb(g, x + 182, y + 18, 2, 1);
         	}
 
@@ -159,13 +159,13 @@ namespace form
         	DrawWindow(g, sw, sh, WINDOW_OFFSET_Y, "収支情報", value1_, 2, true);
 
         	string[] dayOrMonth = { "今月", "今年" };
-        	TextLayout.Draw(g, dayOrMonth[value1_], 22, 25, 56, 12, Graphics.GetColorOfRGB(134, 92, SubForm.TYPE_MARKET_NOTES), 4, TextLayout.COM_BAE);
+        	TextLayout.Draw(g, dayOrMonth[value1_], 22, 25, 56, 12, Graphics.GetColorOfRGB(134, 92, 72), 4, TextLayout.COM_BAE);
 
         	g.SetColor(AppData.COLOR_FONT_BLUE);
         	g.DrawString("収入", 83, 25);
         	g.DrawString("支出", 159, 25);
 
-        	DrawScroll(g, 215, 42, MONEY_BY_ONE_COIN, 2, 1);
+        	DrawScroll(g, 215, 42, 100, 2, 1);
 
         	apdat_.DrawBox(g, 9, 41, 204, 109);
 
@@ -186,10 +186,10 @@ namespace form
         	}
 
 			// お金
-			apdat_.resCom_.DrawSeb(g, 40, 51, SubForm.TYPE_BATTLE_WIN);
+			apdat_.resCom_.DrawSeb(g, 40, 51, 81);
         	for (int i = 0; i < 3; i++)
         	{
-        		apdat_.resCom_.DrawSeb(g, 40, SubForm.TYPE_RECOVERY_RECEIVE + i * 24, 44, i);
+        		apdat_.resCom_.DrawSeb(g, 40, 75 + i * 24, 44, i);
         	}
         	for (int i = 0; i < 4; i++)
         	{
@@ -237,9 +237,9 @@ namespace form
         				totalValueInMonthA += inOut[j][((value1_ == 0) ? I_IN : I_OUT)][IN_SPECIAL_ALLIES];
         			}
         			g.SetColor(AppData.COLOR_FONT_BLACK);
-        			g.DrawString(AppData.CommaSeparate(totalValueA), 128, SubForm.TYPE_POINT_CHECK_DIALOG + i * 24, TextLayout.COM_USIRO);
+        			g.DrawString(AppData.CommaSeparate(totalValueA), 128, 76 + i * 24, TextLayout.COM_USIRO);
         			g.SetColor(255, 0, 0);
-        			g.DrawString(AppData.CommaSeparate(totalValueInMonthA), 203, SubForm.TYPE_POINT_CHECK_DIALOG + i * 24, TextLayout.COM_USIRO);
+        			g.DrawString(AppData.CommaSeparate(totalValueInMonthA), 203, 76 + i * 24, TextLayout.COM_USIRO);
         		}
         	}
         	else
@@ -271,12 +271,12 @@ namespace form
 					int totalValueA = inOut[(int)Player.INVEST.BUY][((value1_ == 0) ? I_IN : I_OUT)][IN_ORDINARY];
 					
 					g.SetColor(AppData.COLOR_FONT_BLACK);
-					g.DrawString(AppData.CommaSeparate(totalValueA), 128, SubForm.TYPE_POINT_CHECK_DIALOG + i * 24, TextLayout.COM_USIRO);
+					g.DrawString(AppData.CommaSeparate(totalValueA), 128, 76 + i * 24, TextLayout.COM_USIRO);
         		}
         	}
 
         	// 訪問者数
-        	g.SetColor(134, 92, SubForm.TYPE_MARKET_NOTES);
+        	g.SetColor(134, 92, 72);
 			g.DrawString("来客数", 25, 155);
         	g.DrawString(Language.LT("<0>人", AppData.CommaSeparate(apdat_.player_.guestNum_[(value1_ == 0) ? I_IN : I_OUT])), 203, 155, TextLayout.COM_USIRO);
 
@@ -303,9 +303,9 @@ namespace form
         	apdat_.DrawWindow(g, sw, sh, WINDOW_OFFSET_Y, "島の情報", true);
 
         	data.Island island = apdat_.player_.GetHomeIsland();
-        	TextLayout.Draw(g, island.GetName(), 13, 26, 96, 12, Graphics.GetColorOfRGB(134, 92, SubForm.TYPE_MARKET_NOTES), 6, TextLayout.COM_BAE);
+        	TextLayout.Draw(g, island.GetName(), 13, 26, 96, 12, Graphics.GetColorOfRGB(134, 92, 72), 6, TextLayout.COM_BAE);
         	g.SetColor(AppData.COLOR_FONT_BLUE);
-        	TextLayout.Draw(g, Language.LT("ﾌﾟﾚｲ <0>時間<1>分", apdat_.player_.playTime_ / SubForm.TYPE_MONEY_TABLE + "\t" + apdat_.player_.playTime_ % SubForm.TYPE_MONEY_TABLE), 117, 26, 96, 12, AppData.COLOR_FONT_BLUE, 6, TextLayout.COM_USIRO);
+        	TextLayout.Draw(g, Language.LT("ﾌﾟﾚｲ <0>時間<1>分", apdat_.player_.playTime_ / 60 + "\t" + apdat_.player_.playTime_ % 60), 117, 26, 96, 12, AppData.COLOR_FONT_BLUE, 6, TextLayout.COM_USIRO);
 
         	apdat_.DrawBox(g, 9, 41, 204, 109);
 
@@ -326,25 +326,25 @@ namespace form
         	g.ClearClip();
         	apdat_.resGame_.DrawSeb(g, 40, 50, 21, 0);
 
-        	apdat_.player_.Draw(g, 29, 92, SubForm.TYPE_ARRIVE_ISLAND, 0);
+        	apdat_.player_.Draw(g, 29, 92, 50, 0);
 
         	// 絡んでくるやつの表示
         	if (0 < apdat_.humans_[(int)game.Island.HUMAN_TYPE.ALLIES].Size()) {
         		Human enemy = (Human)apdat_.humans_[(int)game.Island.HUMAN_TYPE.ALLIES].ElementAt(0);
-        		enemy.enemyModel_.Draw(g, SubForm.TYPE_HTTP_CONNECT_ERR, 91, 0, 3, 0);
+        		enemy.enemyModel_.Draw(g, 61, 91, 0, 3, 0);
         	}
 
         	// 名前のボックス
-        	DrawExBox(g, 92, 44, 115, SubForm.TYPE_OPEN_ROAD);
+        	DrawExBox(g, 92, 44, 115, 53);
 
         	// 島の特徴
-        	g.SetColor(134, 92, SubForm.TYPE_MARKET_NOTES);
+        	g.SetColor(134, 92, 72);
 
         	int left = Language.English() ? 95 : 118;
 
         	g.DrawString("仲間", left, 49);
-        	TextLayout.Draw(g, "全滅", left, 65, 72, 12, Graphics.GetColorOfRGB(134, 92, SubForm.TYPE_MARKET_NOTES), 6, TextLayout.COM_BAE);
-        	TextLayout.Draw(g, "確保", left, 81, 72, 12, Graphics.GetColorOfRGB(134, 92, SubForm.TYPE_MARKET_NOTES), 6, TextLayout.COM_BAE);
+        	TextLayout.Draw(g, "全滅", left, 65, 72, 12, Graphics.GetColorOfRGB(134, 92, 72), 6, TextLayout.COM_BAE);
+        	TextLayout.Draw(g, "確保", left, 81, 72, 12, Graphics.GetColorOfRGB(134, 92, 72), 6, TextLayout.COM_BAE);
         	g.DrawString(apdat_.humans_[(int)game.Island.HUMAN_TYPE.ALLIES].Size() + "/" + 45, 181, 49, TextLayout.COM_USIRO);
         		
         	left = Language.English() ? 200 : 181;
@@ -354,12 +354,12 @@ namespace form
         	g.DrawString(value, left, 81, TextLayout.COM_USIRO);
 
         	// おすすめボックス
-        	DrawExBox(g, 14, SubForm.MONEY_BY_ONE_COIN, 193, 46);
+        	DrawExBox(g, 14, 100, 193, 46);
 
 
         	// この島の統計から
         	
-        	g.SetColor(134, 92, SubForm.TYPE_MARKET_NOTES);
+        	g.SetColor(134, 92, 72);
 
         	// 島数
         	int len1 = 0;
@@ -382,10 +382,10 @@ namespace form
         	g.DrawString(Language.LT("", len2), sw / 2, 126, 2);
 
 			// 住民
-			TextLayout.Draw(g, Language.LT("住民<0>人", apdat_.humans_[(int)game.Island.HUMAN_TYPE.RESIDENT].Size() - 1), 11, 155, 48, 12, Graphics.GetColorOfRGB(134, 92, SubForm.TYPE_MARKET_NOTES), 4, TextLayout.COM_BAE);
+			TextLayout.Draw(g, Language.LT("住民<0>人", apdat_.humans_[(int)game.Island.HUMAN_TYPE.RESIDENT].Size() - 1), 11, 155, 48, 12, Graphics.GetColorOfRGB(134, 92, 72), 4, TextLayout.COM_BAE);
         	for (int i = 1; i < apdat_.humans_[(int)game.Island.HUMAN_TYPE.RESIDENT].Size(); i++) {
         		Human human = (Human)apdat_.humans_[(int)game.Island.HUMAN_TYPE.RESIDENT].ElementAt(i);
-        		human.GetCharacter().Draw(g, SubForm.TYPE_SHOW_RESERVE_CASKET + (i - 1) * 13, 169, 37, 0);
+        		human.GetCharacter().Draw(g, 67 + (i - 1) * 13, 169, 37, 0);
         	}
         }
 
@@ -591,10 +591,10 @@ namespace form
         		
         		if (rebuild2.find_ == 1) {
         			apdat_.resCom_.DrawSeb(g, 45, 136, 44, 2);
-        			int resourceIndex = SubForm.TYPE_ACTION_MENU;
+        			int resourceIndex = 45;
         			if (5 <= apdat_.player_.GetResearchPoint(Player.POINT.GOLD))
         			{
-        				resourceIndex = SubForm.TYPE_ITEM_MENU;
+        				resourceIndex = 49;
         			}
         			apdat_.DrawNumImage(g, resourceIndex, 5, 72, 139);
         			g.SetColor(AppData.COLOR_FONT_BLUE);
@@ -632,7 +632,7 @@ namespace form
         		// ディテールのページ
         		g.SetClip(12, 27, 198, 64);
         		ChipModel chipModelAfter = apdat_.chipModel_[rebuild.srcChip_];
-        		chipModelAfter.Draw(g, 33, SubForm.TYPE_INVEST_ISLAND, (int)Chip.TREE_STATE.TREE_TOUCH);
+        		chipModelAfter.Draw(g, 33, 57, (int)Chip.TREE_STATE.TREE_TOUCH);
         		g.SetColor(AppData.COLOR_FONT_GRAY);
         		g.DrawString(chipModelAfter.name_, 62, 76, 2);
         		for (int i = 0; i < 4; i++)
@@ -641,7 +641,7 @@ namespace form
         		}
 
         		ChipModel chipModelBefore = apdat_.chipModel_[rebuild.dstChip_];
-        		chipModelBefore.Draw(g, 129, SubForm.TYPE_INVEST_ISLAND, (int)Chip.TREE_STATE.TREE_TOUCH);
+        		chipModelBefore.Draw(g, 129, 57, (int)Chip.TREE_STATE.TREE_TOUCH);
         		g.SetColor(AppData.COLOR_FONT_BLUE);
         		g.DrawString(chipModelBefore.name_, 159, 76, 2);
         		g.ClearClip();
@@ -665,7 +665,7 @@ namespace form
         			if (0 < rebuild.requireChips_.Length) {
         				if (1 < rebuild.requireChips_.Length) {
         					int number = rebuild.requireChips_[(frame_ / 40) % rebuild.requireChips_.Length];
-        					if ((frame_ / SubForm.MENU_EQUIP_SHOP % 2) == 0) {
+        					if ((frame_ / 20 % 2) == 0) {
         						apdat_.chipModel_[number].Draw(g, 28, 124, (int)Chip.TREE_STATE.TREE_TOUCH);
 
         					} else {
@@ -683,7 +683,7 @@ namespace form
         			}
         		}
         		g.ClearClip();
-				apdat_.resCom_.DrawSeb(g, 107, 127, SubForm.TYPE_ACTION_MENU, 14);
+				apdat_.resCom_.DrawSeb(g, 107, 127, 45, 14);
 
         		g.SetColor(79, 79, 79);
         		g.DrawString("住むｷｬﾗ", 143, 94);
@@ -737,15 +737,15 @@ namespace form
         		for (int i = 0; i < points.Length; i++)
         		{
         			g.SetColor(236, 222, 222);
-        			g.FillRect(14 + i * SubForm.TYPE_SMITH_EQUIP, 152, 31, 14);
-        			apdat_.resCom_.DrawSeb(g, 19 + i * SubForm.TYPE_SMITH_EQUIP + points[i][1], 154, SubForm.TYPE_LINEUP, points[i][0]);
+        			g.FillRect(14 + i * 66, 152, 31, 14);
+        			apdat_.resCom_.DrawSeb(g, 19 + i * 66 + points[i][1], 154, 71, points[i][0]);
         			if (0 < rebuild.requirePoint_[points[i][0]])
         			{
-        				apdat_.DrawNumImage(g, SubForm.TYPE_FIND_ISLAND, rebuild.requirePoint_[points[i][0]], 14 + i * SubForm.TYPE_SMITH_EQUIP + 2 + 45, 156, 0, 2);
+        				apdat_.DrawNumImage(g, 83, rebuild.requirePoint_[points[i][0]], 14 + i * 66 + 2 + 45, 156, 0, 2);
         			}
         			else
         			{
-        				apdat_.resCom_.DrawSeb(g, 14 + i * SubForm.TYPE_SMITH_EQUIP + 45, 156, SubForm.TYPE_FIND_ISLAND, 10);
+        				apdat_.resCom_.DrawSeb(g, 14 + i * 66 + 45, 156, 83, 10);
         			}
         		}
         	}

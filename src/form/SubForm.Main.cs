@@ -23,32 +23,12 @@ namespace form {
 		public const int TYPE_CHIP_INFO = 32;
 		public const int TYPE_MY_ISLAND_INFO = 33;
 		public const int TYPE_TROPHY = 34;
-		public const int TYPE_ACTION_MENU = 45;
-		public const int TYPE_ITEM_MENU = 49;
-		public const int TYPE_ARRIVE_ISLAND = 50;
 		public const int TYPE_OPEN_ROAD = 53;
-		public const int TYPE_INVEST_ISLAND = 57;
 		public const int TYPE_MONEY_TABLE = 60;
-		public const int TYPE_HTTP_CONNECT_ERR = 61;
 		public const int TYPE_REBUILD_PICTURE_BOOK = 63;
 		public const int TYPE_MASTER_LIST = 64;
-		public const int TYPE_SMITH_EQUIP = 66;
-		public const int TYPE_SHOW_RESERVE_CASKET = 67;
-		public const int TYPE_OPERATIONS = 70;
-		public const int TYPE_LINEUP = 71;
-		public const int TYPE_MARKET_NOTES = 72;
-		public const int TYPE_USER_SEND = 73;
-		public const int TYPE_RECOVERY_RECEIVE = 75;
-		public const int TYPE_POINT_CHECK_DIALOG = 76;
-		public const int TYPE_RECEIVED_MARKET = 77;
 		public const int TYPE_GAME_EVENT = 80;
-		public const int TYPE_BATTLE_WIN = 81;
-		public const int TYPE_PASS_DECODE = 82;
-		public const int TYPE_FIND_ISLAND = 83;
 		public const int TYPE_TOTAL_RANK = 87;
-		public const int TYPE_BONUS_OLDPURCHASE = 92;
-		public const int MENU_BATTLE_EDIT = 15;
-		public const int MENU_EQUIP_SHOP = 20;
 		/// <summary>Message dialogs (type_ 1) that act when closed: buying points, going home.</summary>
 		private const int MODE_EXCHANGE = 3;
 		private const int MODE_RETURN_HOME = 4;
@@ -447,7 +427,7 @@ namespace form {
 					processStep_ = 0;
 				}
 			}
-			else if (frame_ < MENU_EQUIP_SHOP) {
+			else if (frame_ < 20) {
 				frame_++;
 			}
 			else if (ok) {

@@ -317,10 +317,8 @@ namespace form {
             TextLayout.Draw(g, e.name_, 10, 157, 66, 12, AppData.COLOR_FONT_BLUE, 6, 32);
             g.SetColor(AppData.COLOR_FONT_GRAY);
             g.DrawString("HP", 76, 157);
-            // Below this ratio the current HP is wrapped in a red color tag. The 30 threshold is
-            // compared against current HP scaled by MONEY_BY_ONE_COIN and divided by the maximum,
-            // so it is a percentage only if that constant is 100.
-            var unsafe_ = e.battleHP_ * SubForm.MONEY_BY_ONE_COIN / e.GetParam(0) <= 30;
+            // At 30 percent of the maximum or below, the current HP is wrapped in a red color tag.
+            var unsafe_ = e.battleHP_ * 100 / e.GetParam(0) <= 30;
             var str1 = string.Empty;
             if(unsafe_) {
             	str1 = "<co=255,0,0>" + e.battleHP_ + "</co>/" + e.GetParam(0);
@@ -337,7 +335,7 @@ namespace form {
             g.DrawString("MP", 154, 157);
             // Same rule as HP, applied to MP against parameter 2. A zero maximum in either
             // parameter would throw on the division.
-            unsafe_ = e.battleMP_ * SubForm.MONEY_BY_ONE_COIN / e.GetParam(2) <= 30;
+            unsafe_ = e.battleMP_ * 100 / e.GetParam(2) <= 30;
             if(unsafe_) {
             	str1 = "<co=255,0,0>" + e.battleMP_ + "</co>/" + e.GetParam(2);
         	} else {

@@ -141,7 +141,7 @@ namespace form {
             this.POUND_PRESS_CNT = 0;
             this.STAR = false;
 
-            this.newGameDialog_ = new SubForm(14);
+            this.newGameDialog_ = new SubForm(SubForm.TYPE_NEW_GAME);
             objects_ = new Vector();
             this.intro_ = false;
             // The player character walks from (240,730) to (170,680) in game pixels during the
@@ -444,7 +444,7 @@ namespace form {
                         }
                         else if (selMenu_ == MENU_HIGH_SCORE) {
                             if (!Config.TRIAL_VERSION) {
-                                return base.Push(new SubForm(87));
+                                return base.Push(new SubForm(SubForm.TYPE_TOTAL_RANK));
                             }
                         }
                     }
@@ -518,7 +518,7 @@ namespace form {
                             }
                             // The dialog's y position follows the selected row, which is 47 px
                             // apart as in DrawSaveSlot.
-                            dialog_ = new SubForm(13, 136, 105 + selectSaveType_ * 47);
+                            dialog_ = new SubForm(SubForm.TYPE_SLOT_MENU, 136, 105 + selectSaveType_ * 47);
                             dialog_.value1_ = selectSave_;
                             return base.Push(dialog_);
                         }
