@@ -27,13 +27,13 @@ namespace form
 				{
 					g.PushFont(10);
 				}
-				TextLayout.Draw(g, chip_.GetModel().name_, 22f, 25f, 68f, 12f, Graphics.GetColorOfRGB(134, 92, 72), 6, 32);
+				TextLayout.Draw(g, chip_.GetModel().name_, 22, 25, 68, 12, Graphics.GetColorOfRGB(134, 92, 72), 6, 32);
 				if (houseHuman == null)
 				{
 					if (model.IsHarvest())
 					{
 						g.SetColor(AppData.COLOR_FONT_BLUE);
-						g.DrawString("収穫まで", ((!Language.English())?130:105), 25f);
+						g.DrawString("収穫まで", ((!Language.English())?130:105), 25);
 						base.apdat_.DrawMeter(g, 57, 178, 27, building.GetWorkProgressRatio());
 					}
 				}
@@ -43,7 +43,7 @@ namespace form
 					{
 						g.PushFont(10);
 					}
-					TextLayout.Draw(LF("10,,"), g, "住民", (float)(Language.English() ? 94 : 111), 25f, 42f, 12f, AppData.COLOR_FONT_BLUE, 1, 32);
+					TextLayout.Draw(LF("10,,"), g, "住民", Language.English() ? 94 : 111, 25, 42, 12, AppData.COLOR_FONT_BLUE, 1, 32);
 					if (houseHuman != null)
 					{
 						string name = string.Empty;
@@ -55,15 +55,15 @@ namespace form
 						{
 							name = houseHuman.GetCharacter().name_;
 						}
-						TextLayout.Draw(g, name, (float)(Language.English() ? 138 : 142), 25f, 72f, 12f, Graphics.GetColorOfRGB(134, 92, 72), 1, 32);
+						TextLayout.Draw(g, name, Language.English() ? 138 : 142, 25, 72, 12, Graphics.GetColorOfRGB(134, 92, 72), 1, 32);
 					}
 				}
 				base.apdat_.DrawBox(g, 9, 41, 204, 109);
 				g.SetColor(181, 126, 34);
-				g.DrawRect(14f, 44f, 76f, 53f);
+				g.DrawRect(14, 44, 76, 53);
 				g.SetColor(242, 227, 205);
-				g.DrawRect(15f, 45f, 74f, 51f);
-				g.SetClip(16f, 46f, 73f, 50f);
+				g.DrawRect(15, 45, 74, 51);
+				g.SetClip(16, 46, 73, 50);
 				FillRect(g, 16, 46, 73, 50, new int[]
 				{
 					172,
@@ -87,10 +87,10 @@ namespace form
 						houseHuman.GetCharacter().Draw(g, 28, 92, 1, 0);
 					}
 				}
-				base.apdat_.resCom_.DrawSeb(g, 17f, 85f, 82);
+				base.apdat_.resCom_.DrawSeb(g, 17, 85, 82);
 				for (int i = 0; i < model.houseGrade_; i++)
 				{
-					base.apdat_.resCom_.DrawSeb(g, (float)(46 + i * 9), 90f, 30, 1);
+					base.apdat_.resCom_.DrawSeb(g, 46 + i * 9, 90, 30, 1);
 				}
 				g.ClearClip();
 				DrawExBox(g, 92, 44, 115, 53);
@@ -103,49 +103,49 @@ namespace form
 					// When there's no guest price, the rows move down 8px (and 12px below) so the
 					// two labels sit evenly.
 					int rowOffY = (guestPrice > 0) ? 0 : 8;
-					base.apdat_.resCom_.DrawSeb(g, 100f, (float)(49 + rowOffY), 71, 4);
+					base.apdat_.resCom_.DrawSeb(g, 100, 49 + rowOffY, 71, 4);
 					if (guestPrice <= 0)
 					{
-						base.apdat_.resCom_.DrawSeb(g, 168f, (float)(50 + rowOffY), 49, 15);
-						base.apdat_.resCom_.DrawSeb(g, 177f, (float)(50 + rowOffY), 49, 15);
+						base.apdat_.resCom_.DrawSeb(g, 168, 50 + rowOffY, 49, 15);
+						base.apdat_.resCom_.DrawSeb(g, 177, 50 + rowOffY, 49, 15);
 					}
 					else
 					{
-						base.apdat_.DrawNumImage(g, 49, (long)guestPrice, 185, 50, 0, 4);
-						base.apdat_.resCom_.DrawSeb(g, 187f, 50f, 49, 17);
+						base.apdat_.DrawNumImage(g, 49, guestPrice, 185, 50, 0, 4);
+						base.apdat_.resCom_.DrawSeb(g, 187, 50, 49, 17);
 					}
 					rowOffY = ((guestPrice > 0) ? 0 : 12);
-					base.apdat_.resCom_.DrawSeb(g, 100f, (float)(65 + rowOffY), 71, 5);
+					base.apdat_.resCom_.DrawSeb(g, 100, 65 + rowOffY, 71, 5);
 					int oneMonthCost = building.GetOneMonthCost();
 					if (oneMonthCost <= 0)
 					{
-						base.apdat_.resCom_.DrawSeb(g, 168f, (float)(66 + rowOffY), 49, 15);
-						base.apdat_.resCom_.DrawSeb(g, 177f, (float)(66 + rowOffY), 49, 15);
+						base.apdat_.resCom_.DrawSeb(g, 168, 66 + rowOffY, 49, 15);
+						base.apdat_.resCom_.DrawSeb(g, 177, 66 + rowOffY, 49, 15);
 					}
 					else
 					{
-						base.apdat_.DrawNumImage(g, 49, (long)oneMonthCost, 183, 66, 0, 4);
-						base.apdat_.resCom_.DrawSeb(g, 187f, 66f, 49, 17);
+						base.apdat_.DrawNumImage(g, 49, oneMonthCost, 183, 66, 0, 4);
+						base.apdat_.resCom_.DrawSeb(g, 187, 66, 49, 17);
 					}
 					// The five shop-harvest slots appear only once event flag 9 is set. Slots
 					// beyond shopHarvest_.Size() are drawn as empty grey boxes.
 					if (0 < guestPrice && base.apdat_.player_.CheckEventFlag(9))
 					{
 						int shopX = 125;
-						base.apdat_.resCom_.DrawSebAnchor(g, (float)(shopX - 2), 81f, 71, 6, 4);
+						base.apdat_.resCom_.DrawSebAnchor(g, shopX - 2, 81, 71, 6, 4);
 						for (int j = 0; j < 5; j++)
 						{
 							if (j < building.shopHarvest_.Size())
 							{
 								g.SetColor(246, 171, 109);
-								g.FillRect((float)(shopX + j * 16), 79f, 15f, 15f);
+								g.FillRect(shopX + j * 16, 79, 15, 15);
 								short harvestIndex = ((short[])building.shopHarvest_.ElementAt(j))[0];
-								base.apdat_.harvestList_[(int)harvestIndex].DrawIcon(g, 123 + j * 16, 77);
+								base.apdat_.harvestList_[harvestIndex].DrawIcon(g, 123 + j * 16, 77);
 							}
 							else
 							{
 								g.SetColor(216, 192, 184);
-								g.FillRect((float)(shopX + j * 16), 79f, 15f, 15f);
+								g.FillRect(shopX + j * 16, 79, 15, 15);
 							}
 						}
 					}
@@ -153,15 +153,15 @@ namespace form
 				else if (model.IsHarvest())
 				{
 					g.SetColor(AppData.COLOR_FONT_GRAY);
-					g.DrawString("獲れるもの", 149f, 47f, 2);
+					g.DrawString("獲れるもの", 149, 47, 2);
 					g.SetColor(222, 171, 57);
-					g.DrawRect(95f, 59f, 53f, 35f);
-					g.DrawRect(150f, 59f, 53f, 35f);
+					g.DrawRect(95, 59, 53, 35);
+					g.DrawRect(150, 59, 53, 35);
 					int leftCount = 0;
 					int rightCount = 0;
 					for (int k = 0; k < model.harvest_.Length; k++)
 					{
-						Harvest harvest = base.apdat_.harvestList_[(int)model.harvest_[k][1]];
+						Harvest harvest = base.apdat_.harvestList_[model.harvest_[k][1]];
 						// Type 2 is a harvest of both kinds: it shows in both columns.
 						if (harvest.type_ == 0 || harvest.type_ == 2)
 						{
@@ -170,7 +170,7 @@ namespace form
 							int x = 99 + leftCount % 3 * 16;
 							int y = 63 + leftCount / 3 * 16;
 							g.SetColor(246, 171, 109);
-							g.FillRect((float)x, (float)y, 15f, 15f);
+							g.FillRect(x, y, 15, 15);
 							harvest.DrawIcon(g, x, y);
 							leftCount++;
 						}
@@ -179,18 +179,18 @@ namespace form
 							int x2 = 153 + rightCount % 3 * 16;
 							int y2 = 63 + rightCount / 3 * 16;
 							g.SetColor(105, 184, 250);
-							g.FillRect((float)x2, (float)y2, 15f, 15f);
+							g.FillRect(x2, y2, 15, 15);
 							harvest.DrawIcon(g, x2, y2);
 							rightCount++;
 						}
 					}
-					base.apdat_.resCom_.DrawSeb(g, 98f, 51f, 44, 0);
-					base.apdat_.resCom_.DrawSeb(g, 186f, 51f, 44, 1);
+					base.apdat_.resCom_.DrawSeb(g, 98, 51, 44, 0);
+					base.apdat_.resCom_.DrawSeb(g, 186, 51, 44, 1);
 				}
 				else
 				{
 					g.SetColor(AppData.COLOR_FONT_GRAY);
-					g.DrawString("収穫できません", 108f, 66f);
+					g.DrawString("収穫できません", 108, 66);
 				}
 				DrawExBox(g, 14, 100, 193, 46);
 				if (model.circleEffect_ == 0)
@@ -209,12 +209,12 @@ namespace form
 						DrawChipParam(g, x3, y3, building, types[l]);
 					}
 					g.SetColor(231, 186, 95);
-					g.FillRect(104f, 101f, 1f, 44f);
+					g.FillRect(104, 101, 1, 44);
 				}
 				else
 				{
 					g.SetColor(AppData.COLOR_FONT_GRAY);
-					g.DrawString("周辺への影響", (float)(sw / 2), 103f, 2);
+					g.DrawString("周辺への影響", sw / 2, 103, 2);
 					int[] types = new int[]
 					{
 						0,
@@ -226,7 +226,7 @@ namespace form
 					{
 						int iconX = 23 + m % 2 * 92;
 						int iconY = 118 + m / 2 * 14;
-						base.apdat_.resCom_.DrawSeb(g, (float)iconX, (float)iconY, 71, types[m]);
+						base.apdat_.resCom_.DrawSeb(g, iconX, iconY, 71, types[m]);
 						int paramRank = building.GetParamRank(types[m]);
 						if (paramRank != 0)
 						{
@@ -235,7 +235,7 @@ namespace form
 							int iconFrame = (paramRank >= 0) ? 14 : 15;
 							for (int n = 0; n < Math.Abs(paramRank) / 10; n++)
 							{
-								base.apdat_.resCom_.DrawSeb(g, (float)(iconX + 38 + n * 9), (float)(iconY + 2), iconSeb, iconFrame);
+								base.apdat_.resCom_.DrawSeb(g, iconX + 38 + n * 9, iconY + 2, iconSeb, iconFrame);
 								// This offset stays at zero when the loop doesn't run, which puts
 								// a lone half icon right at the first slot (offset +9 from the
 								// base).
@@ -247,7 +247,7 @@ namespace form
 							if (Math.Abs(paramRank) / 5 % 2 != 0)
 							{
 								iconFrame = ((paramRank >= 0) ? 18 : 19);
-								base.apdat_.resCom_.DrawSeb(g, (float)(iconX + 38 + halfOffset + 9), (float)(iconY + 2), iconSeb, iconFrame);
+								base.apdat_.resCom_.DrawSeb(g, iconX + 38 + halfOffset + 9, iconY + 2, iconSeb, iconFrame);
 							}
 						}
 					}
@@ -290,14 +290,14 @@ namespace form
 				else
 				{
 					g.SetColor(134, 92, 72);
-					g.DrawString(model.explain_, (float)(sw / 2), 155f, 2);
+					g.DrawString(model.explain_, sw / 2, 155, 2);
 				}
 			}
 			else if (processStep_ == 1 || processStep_ == 2)
 			{
 				base.apdat_.DrawWindow(g, sw, sh, WINDOW_OFFSET_Y, "改築の選択", true);
 				g.SetColor(AppData.COLOR_FONT_BLUE);
-				g.DrawString("住民", (float)(Language.English() ? 40 : 64), 26f);
+				g.DrawString("住民", Language.English() ? 40 : 64, 26);
 				if (houseHuman != null)
 				{
 					string name = string.Empty;
@@ -310,10 +310,10 @@ namespace form
 						name = houseHuman.GetCharacter().name_;
 					}
 					g.SetColor(134, 92, 72);
-					g.DrawString(name, 94f, 26f);
+					g.DrawString(name, 94, 26);
 				}
 				base.apdat_.DrawBox(g, 9, 41, 204, 109);
-				g.SetClip(12f, 43f, 85f, 105f);
+				g.SetClip(12, 43, 85, 105);
 				int slide = 0;
 				int slideFrames = 20;
 				if (processStep_ == 2)
@@ -324,13 +324,13 @@ namespace form
 					slide = -Graph.Easing(0, 88, slideFrames, frame_, 87);
 				}
 				g.SetColor(193, 180, 183);
-				g.FillRect((float)(11 + slide), 43f, 87f, 105f);
+				g.FillRect(11 + slide, 43, 87, 105);
 				g.SetColor(255, 255, 255);
-				g.DrawString("現在", (float)(40 + slide), 53f);
+				g.DrawString("現在", 40 + slide, 53);
 				g.SetColor(181, 126, 34);
-				g.DrawRect((float)(21 + slide), 70f, 63f, 53f);
+				g.DrawRect(21 + slide, 70, 63, 53);
 				g.SetColor(242, 227, 205);
-				g.DrawRect((float)(22 + slide), 71f, 61f, 51f);
+				g.DrawRect(22 + slide, 71, 61, 51);
 				FillRect(g, 23 + slide, 72, 60, 45, new int[]
 				{
 					172,
@@ -344,15 +344,15 @@ namespace form
 				}, 4);
 				model.Draw(g, 22 + slide, 93);
 				g.SetColor(255, 255, 255);
-				TextLayout.Draw(g, chip_.GetName(), (float)(slide + 12), 130f, 85f, 12f, Graphics.GetColorOfRGB(255, 255, 255), 6, 34);
+				TextLayout.Draw(g, chip_.GetName(), slide + 12, 130, 85, 12, Graphics.GetColorOfRGB(255, 255, 255), 6, 34);
 				g.SetColor(235, 227, 229);
-				g.FillRect((float)(97 + slide), 42f, 2f, 107f);
+				g.FillRect(97 + slide, 42, 2, 107);
 				g.ClearClip();
 				if (processStep_ == 1)
 				{
 					for (int i = 0; i < 4; i++)
 					{
-						base.apdat_.resCom_.DrawSeb(g, (float)(92 + i * 5), 97f, 27, 1);
+						base.apdat_.resCom_.DrawSeb(g, 92 + i * 5, 97, 27, 1);
 					}
 				}
 				slide = 0;
@@ -362,27 +362,27 @@ namespace form
 				}
 				if (processStep_ == 1)
 				{
-					TextLayout.Draw(g, Language.LT("アフター", string.Empty) + (value1_ + 1) + "/" + ary1_.Size(), (float)(109 + slide), 54f, 93f, 12f, Graphics.GetColorOfRGB(134, 92, 72), 6, 34);
+					TextLayout.Draw(g, Language.LT("アフター", string.Empty) + (value1_ + 1) + "/" + ary1_.Size(), 109 + slide, 54, 93, 12, Graphics.GetColorOfRGB(134, 92, 72), 6, 34);
 				}
 				else if (slideFrames <= frame_)
 				{
-					TextLayout.Draw(g, "改築決定", (float)(109 + slide), 54f, 93f, 12f, Graphics.GetColorOfRGB(134, 92, 72), 6, 34);
+					TextLayout.Draw(g, "改築決定", 109 + slide, 54, 93, 12, Graphics.GetColorOfRGB(134, 92, 72), 6, 34);
 				}
 				DrawExBox(g, 109 + slide, 70, 93, 53);
-				g.SetClip((float)(109 + slide), 70f, 93f, 54f);
+				g.SetClip(109 + slide, 70, 93, 54);
 				// value1_ indexes ary1_ here, so it must stay within 0..Size-1. The counter shows
 				// it as value1_+1.
 				Rebuild rebuild = (Rebuild)ary1_.ElementAt(value1_);
-				ChipModel chipModel = base.apdat_.chipModel_[(int)rebuild.dstChip_];
+				ChipModel chipModel = base.apdat_.chipModel_[rebuild.dstChip_];
 				if (rebuild.new_ == 0)
 				{
-					base.apdat_.resCom_.DrawSeb(g, (float)(112 + slide), 72f, 20);
+					base.apdat_.resCom_.DrawSeb(g, 112 + slide, 72, 20);
 				}
 				chipModel.Draw(g, 125 + slide, 94);
-				base.apdat_.resCom_.DrawSeb(g, (float)(118 + slide), 112f, 82);
+				base.apdat_.resCom_.DrawSeb(g, 118 + slide, 112, 82);
 				for (int j = 0; j < chipModel.houseGrade_; j++)
 				{
-					base.apdat_.resCom_.DrawSeb(g, (float)(147 + slide + j * 9), 117f, 30, 1);
+					base.apdat_.resCom_.DrawSeb(g, 147 + slide + j * 9, 117, 30, 1);
 				}
 				g.ClearClip();
 				if (processStep_ == 1)
@@ -394,12 +394,12 @@ namespace form
 					{
 						AddTouchLRPress(g, 112, 126, 96);
 					}
-					TextLayout.Draw(g, chipModel.name_, 115f, 130f, 80f, 12f, AppData.COLOR_FONT_BLUE, 6, 34);
-					g.DrawString(chipModel.explain_, (float)(sw / 2), 155f, 2);
+					TextLayout.Draw(g, chipModel.name_, 115, 130, 80, 12, AppData.COLOR_FONT_BLUE, 6, 34);
+					g.DrawString(chipModel.explain_, sw / 2, 155, 2);
 				}
 				else
 				{
-					TextLayout.Draw(g, chipModel.name_, (float)(115 + slide), 130f, 80f, 12f, AppData.COLOR_FONT_BLACK, 6, 34);
+					TextLayout.Draw(g, chipModel.name_, 115 + slide, 130, 80, 12, AppData.COLOR_FONT_BLACK, 6, 34);
 					if (slideFrames <= frame_)
 					{
 						DrawCommand(g, "了解", sw / 2, 155, 2, true, true, Click());
@@ -410,7 +410,7 @@ namespace form
 
 		private void DrawChipParam(Graphics g, int x, int y, Building build, int type)
 		{
-			base.apdat_.resCom_.DrawSeb(g, (float)x, (float)y, 71, type);
+			base.apdat_.resCom_.DrawSeb(g, x, y, 71, type);
 			// Rank is shown in tens. Types 0 and 3 clamp negatives to the zero sprite and draw a
 			// ratio bar 32px wide, where the bar's width is 32*ratio/100.
 			int rank = build.GetParamRank(type) / 10;
@@ -420,13 +420,13 @@ namespace form
 				{
 					rank = 0;
 				}
-				base.apdat_.resCom_.DrawSeb(g, (float)(x + 34), (float)(y + 1), 72, rank);
+				base.apdat_.resCom_.DrawSeb(g, x + 34, y + 1, 72, rank);
 				int param = build.GetParam(type);
-				base.apdat_.DrawNumImage(g, 83, (long)param, x + 71 + 10, y + 3, 0, 4);
+				base.apdat_.DrawNumImage(g, 83, param, x + 71 + 10, y + 3, 0, 4);
 				g.SetColor(40, 40, 40);
-				g.FillRect((float)(x + 49), (float)(y + 13 - 3), 32f, 2f);
+				g.FillRect(x + 49, y + 13 - 3, 32, 2);
 				g.SetColor(0, 218, 157);
-				g.FillRect((float)(x + 49), (float)(y + 13 - 3), (float)(32 * build.GetParamRatio(type) / 100), 2f);
+				g.FillRect(x + 49, y + 13 - 3, 32 * build.GetParamRatio(type) / 100, 2);
 			}
 			else
 			{
@@ -438,7 +438,7 @@ namespace form
 					param += build.GetModel().houseHealPow_;
 				}
 				int iconX = x + 38;
-				base.apdat_.DrawNumImage(g, 83, (long)param, iconX + 9, y + 3, 0, 4);
+				base.apdat_.DrawNumImage(g, 83, param, iconX + 9, y + 3, 0, 4);
 				rank = build.GetParamRank(type);
 				// A parameter of zero or less shows only the number, with no rank icons.
 				if (param <= 0)
@@ -450,26 +450,26 @@ namespace form
 				{
 					for (int i = 0; i < Math.Abs(rank) / 10; i++)
 					{
-						base.apdat_.resCom_.DrawSeb(g, (float)(iconX + i * 9 + 12), (float)(y + 2 - 4), 73, 0);
+						base.apdat_.resCom_.DrawSeb(g, iconX + i * 9 + 12, y + 2 - 4, 73, 0);
 						// The offset steps by 9 like the icons, so the half icon follows the last
 						// full icon.
 						halfOffset = i * 9;
 					}
 					if (Math.Abs(rank) / 5 % 2 != 0)
 					{
-						base.apdat_.resCom_.DrawSeb(g, (float)(iconX + halfOffset + 9 + 12), (float)(y + 2 - 4), 73, 1);
+						base.apdat_.resCom_.DrawSeb(g, iconX + halfOffset + 9 + 12, y + 2 - 4, 73, 1);
 					}
 				}
 				if (type == 1)
 				{
 					for (int j = 0; j < Math.Abs(rank) / 10; j++)
 					{
-						base.apdat_.resEffect_.DrawSeb(g, (float)(iconX + j * 9 + 12), (float)(y + 2), 18, 0);
+						base.apdat_.resEffect_.DrawSeb(g, iconX + j * 9 + 12, y + 2, 18, 0);
 						halfOffset = j * 9;
 					}
 					if (Math.Abs(rank) / 5 % 2 != 0)
 					{
-						base.apdat_.resEffect_.DrawSeb(g, (float)(iconX + halfOffset + 9 + 12), (float)(y + 2), 18, 1);
+						base.apdat_.resEffect_.DrawSeb(g, iconX + halfOffset + 9 + 12, y + 2, 18, 1);
 					}
 				}
 			}
@@ -734,7 +734,7 @@ namespace form
 			}
 			else if (processStep_ == 3)
 			{
-				g.SetClip((float)GameForm.VIEW_X, (float)GameForm.VIEW_Y, (float)GameForm.VIEW_W, (float)GameForm.VIEW_H);
+				g.SetClip(GameForm.VIEW_X, GameForm.VIEW_Y, GameForm.VIEW_W, GameForm.VIEW_H);
 				int slotX = 0;
 				int slotY = 1;
 				int slotHeight = 2;
@@ -760,21 +760,21 @@ namespace form
 				for (int k = 0; k < ary2_.Size(); k++)
 				{
 					int[] tile = (int[])ary2_.ElementAt(k);
-					int x = tile[slotX] + (int)offX;
-					int y = tile[slotY] + (int)offY;
+					int x = tile[slotX] + offX;
+					int y = tile[slotY] + offY;
 					int height = 0;
 					if (tile[slotHeight] != 0)
 					{
 						// Tiles with a height are raised by the heightList value, and a base
 						// sprite is drawn under the chip's own sprite.
-						height = (int)WorldMap.heightList[tile[slotHeight]];
+						height = WorldMap.heightList[tile[slotHeight]];
 						y -= height;
 					}
 					if (tile[slotHeight] != 0)
 					{
-						base.apdat_.resWorldChip_.DrawSeb(g, (float)x, (float)y, 0, tile[slotHeight]);
+						base.apdat_.resWorldChip_.DrawSeb(g, x, y, 0, tile[slotHeight]);
 					}
-					base.apdat_.resWorldChip_.DrawSeb(g, (float)x, (float)y, (int)base.apdat_.worldChipModelList_[(int)tile[slotModel]].seb_);
+					base.apdat_.resWorldChip_.DrawSeb(g, x, y, base.apdat_.worldChipModelList_[tile[slotModel]].seb_);
 				}
 				g.ClearClip();
 			}

@@ -43,18 +43,18 @@ namespace form {
 					GameView.AddTouch(g, 3, x, y, w1 - 1, h1 - 1, (13 << 16) + j);
 
 					g.SetColor(222, 222, 222);
-					g.DrawRect((float)x, (float)y, (float)(w1 - 1), (float)(h1 - 1)); // 枠線
-					g.DrawRect((float)x, (float)y, (float)(w1 - 1), 10); // タイトル下線
+					g.DrawRect(x, y, w1 - 1, h1 - 1); // 枠線
+					g.DrawRect(x, y, w1 - 1, 10); // タイトル下線
 	
 					g.SetColor(202, 202, 202);
-					g.DrawRect((float)(x + 1), (float)(y + 11), (float)(w1 - 2 - 1), (float)(h1 - 2 - 1 - 11 + 1));
+					g.DrawRect(x + 1, y + 11, w1 - 2 - 1, h1 - 2 - 1 - 11 + 1);
 					
 					var index = qlist1_[i][j];
 					Enemy enemy = index == -1 ? null : (Enemy)apdat_.player_.enemyBox_.ElementAt(index);
 					g.SetColor(Graphics.GetColorOfRGB(84, 156, 246));
-	        		g.FillRect((float)(x + 1), (float)(y + 1), (float)(w1 - 2), 9); // タイトル下線
+	        		g.FillRect(x + 1, y + 1, w1 - 2, 9); // タイトル下線
 					
-		            apdat_.resWindowItem_.DrawSeb(g, (float)(x + 40), (float)(y + 3), 3, 0);
+		            apdat_.resWindowItem_.DrawSeb(g, x + 40, y + 3, 3, 0);
 
 					var w2 = enemy != null ? 12 : 0;
 		        	if(enemy != null) {
@@ -62,21 +62,21 @@ namespace form {
 			        	// The blinking marker toggles every 20 frames. frame_/20%2 is 0 for frames
 			        	// 0 to 19, 40 to 59 and so on.
 			        	if(!enemy.IsDead() && enemy.friend_ == 0 && frame_ / 20 % 2 == 0) {
-				        	apdat_.resCom_.DrawSeb(g, (float)(x + 2), (float)(y + 3 - 2), 64, 1);
+				        	apdat_.resCom_.DrawSeb(g, x + 2, y + 3 - 2, 64, 1);
 			        	}
 		        	}
-					apdat_.resCom_.DrawSeb(g, (float)(x + 2 + w2), (float)(y + 3 - 2 + 1), 57, 12);
+					apdat_.resCom_.DrawSeb(g, x + 2 + w2, y + 3 - 2 + 1, 57, 12);
 		        	if(enemy != null) {
-			            apdat_.DrawNumImage(g, 57, (long)enemy.Lv_, x + 21 + w2, y + 2, 0, 4);
+			            apdat_.DrawNumImage(g, 57, enemy.Lv_, x + 21 + w2, y + 2, 0, 4);
 				} else {
-					apdat_.resCom_.DrawSeb(g, (float)(x + 12), (float)(y + 2), 57, 10);
-					apdat_.resCom_.DrawSeb(g, (float)(x + 12 + 5), (float)(y + 2), 57, 10);
+					apdat_.resCom_.DrawSeb(g, x + 12, y + 2, 57, 10);
+					apdat_.resCom_.DrawSeb(g, x + 12 + 5, y + 2, 57, 10);
 				}
 		        	
 		        	if(enemy != null && enemy.IsDead()) {
 						g.SetRenderMode(1, 255, 127);
 						g.SetColor(0, 0, 0);
-						g.FillRect((float)(x + 2), (float)(y + 12), (float)(w1 - 4), (float)(h1 - 4 - 10));
+						g.FillRect(x + 2, y + 12, w1 - 4, h1 - 4 - 10);
 						g.SetRenderMode();
 		        	}
 		        	
@@ -87,12 +87,12 @@ namespace form {
 			        	var h3 = 1;
 			        	var confirm = processStep_ == 3;
 						g.SetColor(confirm ? Graphics.GetColorOfRGB(124, 255, 155) : Graphics.GetColorOfRGB(255, 148, 124));
-						g.DrawRect((float)(x + 3), (float)(y + 12 + h3), (float)53, (float)(91)); // 後ろ
-						g.DrawRect((float)(x + 3 + 2), (float)(y + 12 + 2 + h3), (float)49, (float)(87)); // 後ろ
+						g.DrawRect(x + 3, y + 12 + h3, 53, 91); // 後ろ
+						g.DrawRect(x + 3 + 2, y + 12 + 2 + h3, 49, 87); // 後ろ
 						g.SetColor(confirm ? Graphics.GetColorOfRGB(73, 255, 198) : Graphics.GetColorOfRGB(255, 189, 73));
-						g.DrawRect((float)(x + 3 + 1), (float)(y + 12 + 1 + h3), (float)51, (float)(89)); // 前
+						g.DrawRect(x + 3 + 1, y + 12 + 1 + h3, 51, 89); // 前
 						if(processStep_ == 0 || processStep_ == 3) {
-			        		apdat_.resCom_.DrawSeb(g, (float)(x - 3), (float)( y + 62), 6, (int)seb);
+			        		apdat_.resCom_.DrawSeb(g, x - 3, y + 62, 6, seb);
 						}
 		        	}
 		        	
@@ -103,11 +103,11 @@ namespace form {
 					        	g.ClearClip();
 					        	var h3 = 1;
 								g.SetColor(255, 148, 124);
-								g.DrawRect((float)(x + 3), (float)(y + 12 + h3), (float)53, (float)(91)); // 後ろ
-								g.DrawRect((float)(x + 3 + 2), (float)(y + 12 + 2 + h3), (float)49, (float)(87)); // 後ろ
+								g.DrawRect(x + 3, y + 12 + h3, 53, 91); // 後ろ
+								g.DrawRect(x + 3 + 2, y + 12 + 2 + h3, 49, 87); // 後ろ
 								g.SetColor(255, 189, 73);
-								g.DrawRect((float)(x + 3 + 1), (float)(y + 12 + 1 + h3), (float)51, (float)(89)); // 前
-				        		apdat_.resCom_.DrawSeb(g, (float)(x - 3), (float)( y + 62), 6, (int)seb);
+								g.DrawRect(x + 3 + 1, y + 12 + 1 + h3, 51, 89); // 前
+				        		apdat_.resCom_.DrawSeb(g, x - 3, y + 62, 6, seb);
 							}
 						}
 						if(enemy != null) {
@@ -123,7 +123,7 @@ namespace form {
 							// The English and Chinese labels use a 14-pixel indent, and other
 							// languages use 20.
 							var w3 = Language.GetLanguageCode() == "en-US" || Language.GetLanguageCode() == "zh" ? 14 : 20;
-							apdat_.resCom_.DrawSeb(g, (float)(x + (w3)), (float)(y + 56), 9, 5);
+							apdat_.resCom_.DrawSeb(g, x + w3, y + 56, 9, 5);
 						}
 					} else {
 						if(enemy != null) {
@@ -138,7 +138,7 @@ namespace form {
 							enemy.Draw(g, x + 31, y + 72 - 1 + (enemy.GetSizeHeight(false) - Enemy.GetSizeHeight(0, false)) + (enemy.IsDead() ? 10 : 0), 0);
 						} else {
 							var w3 = Language.GetLanguageCode() == "en-US" || Language.GetLanguageCode() == "zh" ? 14 : 20;
-							apdat_.resCom_.DrawSeb(g, (float)(x + (w3)), (float)(y + 56), 9, 5);
+							apdat_.resCom_.DrawSeb(g, x + w3, y + 56, 9, 5);
 						}
 					}
 
@@ -153,9 +153,9 @@ namespace form {
 						if(0 < this.value3_) {
 							// The bob offset value3_/4%2 moves the balloon by one pixel every 4
 							// ticks while value3_ is positive.
-							apdat_.DrawBalloon(g, 14, x + 29, y + 14 - (int)(this.value3_ / 4 % 2) + 3, 12, 0);
+							apdat_.DrawBalloon(g, 14, x + 29, y + 14 - (this.value3_ / 4 % 2) + 3, 12, 0);
 				            var ww = g.GetFont().StringWidth(AppData.BalloonTexts[14]);
-							apdat_.resCom_.DrawSeb(g, (float)(x + 29 - 3 - ww / 2), (float)((y - 3) - (int)(this.value3_ / 4 % 2) + 3), 64, 0);
+							apdat_.resCom_.DrawSeb(g, x + 29 - 3 - ww / 2, (y - 3) - (this.value3_ / 4 % 2) + 3, 64, 0);
 						}
 					}
 					
@@ -177,16 +177,16 @@ namespace form {
 			        	GameView.AddTouch(g, 3, x, y, w1 - 1, h1 - 1, (19 << 16) + (i * 100 + j));
 						
 						g.SetColor(222, 222, 222);
-						g.DrawRect((float)x, (float)y, (float)(w1 - 1), (float)(h1 - 1)); // 枠線
-						g.DrawRect((float)x, (float)y, (float)(w1 - 1), 10); // タイトル下線
+						g.DrawRect(x, y, w1 - 1, h1 - 1); // 枠線
+						g.DrawRect(x, y, w1 - 1, 10); // タイトル下線
 		
 						g.SetColor(202, 202, 202);
-						g.DrawRect((float)(x + 1), (float)(y + 11), (float)(w1 - 2 - 1), (float)(h1 - 2 - 1 - 11 + 1));
+						g.DrawRect(x + 1, y + 11, w1 - 2 - 1, h1 - 2 - 1 - 11 + 1);
 						
 						var index = qlist1_[i][j];
 						Enemy enemy = index == -1 ? null : (Enemy)apdat_.player_.enemyBox_.ElementAt(index);
 						g.SetColor(i == 0 ? Graphics.GetColorOfRGB(84, 156, 246) : Graphics.GetColorOfRGB(255, 183, 133));
-		        		g.FillRect((float)(x + 1), (float)(y + 1), (float)(w1 - 2), 9); // タイトル下線
+		        		g.FillRect(x + 1, y + 1, w1 - 2, 9); // タイトル下線
 
 			            apdat_.resWindowItem_.DrawSeb(g, x + (Language.English() ? 35 : 40), y + 3, 3, i == 0 ? 0 : 1);
 
@@ -194,15 +194,15 @@ namespace form {
 			        	if(enemy != null) {
 				        	enemy.DrawAttribute(g, x + 2, y + 3 - 2);
 				        	if(!enemy.IsDead() && enemy.friend_ == 0 && frame_ / 20 % 2 == 0) {
-					        	apdat_.resCom_.DrawSeb(g, (float)(x + 2), (float)(y + 3 - 2), 64, 1);
+					        	apdat_.resCom_.DrawSeb(g, x + 2, y + 3 - 2, 64, 1);
 				        	}
 			        	}
-						apdat_.resCom_.DrawSeb(g, (float)(x + 2 + w2), (float)(y + 3 - 2 + 1), 57, 12);
+						apdat_.resCom_.DrawSeb(g, x + 2 + w2, y + 3 - 2 + 1, 57, 12);
 			        	if(enemy != null) {
-				            apdat_.DrawNumImage(g, 57, (long)enemy.Lv_, x + 21 + w2, y + 2, 0, 4);
+				            apdat_.DrawNumImage(g, 57, enemy.Lv_, x + 21 + w2, y + 2, 0, 4);
 						} else {
-							apdat_.resCom_.DrawSeb(g, (float)(x + 12), (float)(y + 2), 57, 10);
-							apdat_.resCom_.DrawSeb(g, (float)(x + 12 + 5), (float)(y + 2), 57, 10);
+							apdat_.resCom_.DrawSeb(g, x + 12, y + 2, 57, 10);
+							apdat_.resCom_.DrawSeb(g, x + 12 + 5, y + 2, 57, 10);
 						}
 			        	
 			        	// The clip keeps the course image and the darkening overlay inside the
@@ -214,13 +214,13 @@ namespace form {
 						} else {
 			        		if(enemy == null) {
 								g.SetColor(222, 222, 222);
-								g.FillRect((float)(x + 2), (float)(y + 12), (float)(56), (float)(26)); // 前
+								g.FillRect(x + 2, y + 12, 56, 26); // 前
 							}
 						}
 			        	if(enemy != null && enemy.IsDead()) {
 							g.SetRenderMode(1, 255, 127);
 							g.SetColor(0, 0, 0);
-							g.FillRect((float)(x + 2), (float)(y + 12), (float)(w1 - 4), (float)(h1 - 4));
+							g.FillRect(x + 2, y + 12, w1 - 4, h1 - 4);
 							g.SetRenderMode();
 			        	}
 			        	
@@ -231,12 +231,12 @@ namespace form {
 				        	var h3 = 1;
 				        	var confirm = processStep_ == 3;
 							g.SetColor(confirm ? Graphics.GetColorOfRGB(124, 255, 155) : Graphics.GetColorOfRGB(255, 148, 124));
-							g.DrawRect((float)(x + 3), (float)(y + 12 + h3), (float)53, (float)(23)); // 後ろ
-							g.DrawRect((float)(x + 3 + 2), (float)(y + 12 + 2 + h3), (float)49, (float)(19)); // 後ろ
+							g.DrawRect(x + 3, y + 12 + h3, 53, 23); // 後ろ
+							g.DrawRect(x + 3 + 2, y + 12 + 2 + h3, 49, 19); // 後ろ
 							g.SetColor(confirm ? Graphics.GetColorOfRGB(73, 255, 198) : Graphics.GetColorOfRGB(255, 189, 73));
-							g.DrawRect((float)(x + 3 + 1), (float)(y + 12 + 1 + h3), (float)51, (float)(21)); // 前
+							g.DrawRect(x + 3 + 1, y + 12 + 1 + h3, 51, 21); // 前
 							if(processStep_ == 0 || processStep_ == 3) {
-				        		apdat_.resCom_.DrawSeb(g, (float)(x - 3), (float)( y + 27), 6, (int)seb);
+				        		apdat_.resCom_.DrawSeb(g, x - 3, y + 27, 6, seb);
 							}
 				        	g.SetClip(x + 2, y + 12, 56, 26);
 			        	}
@@ -248,11 +248,11 @@ namespace form {
 						        	g.ClearClip();
 						        	var h3 = 1;
 									g.SetColor(255, 148, 124);
-									g.DrawRect((float)(x + 3), (float)(y + 12 + h3), (float)53, (float)(23)); // 後ろ
-									g.DrawRect((float)(x + 3 + 2), (float)(y + 12 + 2 + h3), (float)49, (float)(19)); // 後ろ
+									g.DrawRect(x + 3, y + 12 + h3, 53, 23); // 後ろ
+									g.DrawRect(x + 3 + 2, y + 12 + 2 + h3, 49, 19); // 後ろ
 									g.SetColor(255, 189, 73);
-									g.DrawRect((float)(x + 3 + 1), (float)(y + 12 + 1 + h3), (float)51, (float)(21)); // 前
-					        		apdat_.resCom_.DrawSeb(g, (float)(x - 3), (float)( y + 27), 6, (int)seb);
+									g.DrawRect(x + 3 + 1, y + 12 + 1 + h3, 51, 21); // 前
+					        		apdat_.resCom_.DrawSeb(g, x - 3, y + 27, 6, seb);
 					        		g.SetClip(x + 2, y + 12, 56, 26);
 								}
 							}
@@ -265,7 +265,7 @@ namespace form {
 								enemy.Draw(g, x + 31, y + 37 - 1 + (enemy.GetSizeHeight(false) - Enemy.GetSizeHeight(0, false)) + (enemy.IsDead() ? 10 : 0), 0, 3, f);
 							} else {
 								var w3 = Language.GetLanguageCode() == "en-US" || Language.GetLanguageCode() == "zh" ? 14 : 20;
-								apdat_.resCom_.DrawSeb(g, (float)(x + (w3)), (float)(y + 21), 9, 5);
+								apdat_.resCom_.DrawSeb(g, x + w3, y + 21, 9, 5);
 							}
 						} else {
 							if(enemy != null) {
@@ -278,7 +278,7 @@ namespace form {
 								enemy.Draw(g, x + 31, y + 37 - 1 + (enemy.GetSizeHeight(false) - Enemy.GetSizeHeight(0, false)) + (enemy.IsDead() ? 10 : 0), 0);
 							} else {
 								var w3 = Language.GetLanguageCode() == "en-US" || Language.GetLanguageCode() == "zh" ? 14 : 20;
-								apdat_.resCom_.DrawSeb(g, (float)(x + (w3)), (float)(y + 21), 9, 5);
+								apdat_.resCom_.DrawSeb(g, x + w3, y + 21, 9, 5);
 							}
 						}
 						
@@ -291,8 +291,8 @@ namespace form {
 
 			        	if(enemy != null && enemy.friend_ == 0) {
 							if(0 < this.value3_) {
-								apdat_.DrawBalloon(g, 14, x + 29, y + 14 - (int)(this.value3_ / 4 % 2) + 3, 10, 0);
-								apdat_.resCom_.DrawSeb(g, (float)(x + 9), (float)((y - 3) - (int)(this.value3_ / 4 % 2) + 3), 64, 0);
+								apdat_.DrawBalloon(g, 14, x + 29, y + 14 - (this.value3_ / 4 % 2) + 3, 10, 0);
+								apdat_.resCom_.DrawSeb(g, x + 9, (y - 3) - (this.value3_ / 4 % 2) + 3, 64, 0);
 							}
 						}
 						
@@ -349,7 +349,7 @@ namespace form {
 			}
 			
         	if(processStep_ == 3) {
-	            apdat_.resWindowItem_.DrawSeb(g, (float)(w / 2), (float)(h + 1), 23, 1);
+	            apdat_.resWindowItem_.DrawSeb(g, w / 2, h + 1, 23, 1);
 			} else if(mode_ == 0) {
 				var count = 0;
 				for(var i = 0;i < qlist1_.Length;i++) {
@@ -361,7 +361,7 @@ namespace form {
 				}
 				// The start prompt appears only when more than one slot is filled.
 				if(1 < count) {
-		            apdat_.resWindowItem_.DrawSeb(g, (float)(w / 2), (float)(h + 1), 23, 0);
+		            apdat_.resWindowItem_.DrawSeb(g, w / 2, h + 1, 23, 0);
 				}
 			}
         	
@@ -407,13 +407,13 @@ namespace form {
 				
 				if(is_clear && apdat_.player_.searchCourse_ != null && apdat_.player_.state_ != 0) {
 					var cancelEvent = Language.LT("<0>を\n探検中です", apdat_.player_.searchCourse_.GetCourse().GetArea().name_);
-					base.Push((FormBase)MakeDialog(cancelEvent));
+					base.Push(MakeDialog(cancelEvent));
 					return Pop();
 				}
 			}
 
 			if(this.processStep_ == 0) {
-				base.SetSoftLabel(AppData.softLabels_[0], AppData.softLabels_[3], (string)null, (string)null);
+				base.SetSoftLabel(AppData.softLabels_[0], AppData.softLabels_[AppData.BTN_BACK], null, null);
 				// Dialog results are handled on the next call after the dialog closes. Mode 1
 				// suspends the current search, and mode 2 is resume (result 0) or restart (result
 				// 1).
@@ -454,7 +454,7 @@ namespace form {
 					}
 					dialog_ = null;
 				}
-				if(apdat_.IsPushSoftLabel(3)) {
+				if(apdat_.IsPushSoftLabel(AppData.BTN_BACK)) {
 					return Pop();
 				}
 				// The modulo keeps the frame counter from overflowing into negative values.
@@ -468,16 +468,16 @@ namespace form {
 					is_cancel_move = false;
 					is_cancel_move1 = true;
 				}
-				if(canvas_.CheckKeyRepeat(131072) || canvas_.CheckKeyRepeat(524288)) {
+				if(canvas_.CheckKeyRepeat(InputDevice.KEY_UP) || canvas_.CheckKeyRepeat(InputDevice.KEY_DOWN)) {
 					scrollValue_ = (scrollValue_ + 1) % 2;
 				}
 				if(!is_cancel_move) {
-					if(canvas_.CheckKeyRepeat(65536) || canvas_.CheckKeyRepeat(262144)) {
+					if(canvas_.CheckKeyRepeat(InputDevice.KEY_LEFT) || canvas_.CheckKeyRepeat(InputDevice.KEY_RIGHT)) {
 						// Only two options exist, so both left and right toggle between 0 and 1.
 						this.value2_ = (this.value2_ + 1) % 2;
 					}
 				}
-				if(canvas_.CheckKeyPulse(1048576)) {
+				if(canvas_.CheckKeyPulse(InputDevice.KEY_OK)) {
 					if(is_cancel_move) {
 						if(apdat_.player_.state_ == 1) {
 							return true;
@@ -491,7 +491,7 @@ namespace form {
 							this.dialog_ = MakeDialog(cancelEvent, SubForm.BUTTONSTR_HAI_IIE, 1);
 						}
 						this.dialog_.mode_ = 1;
-						return base.Push((FormBase)this.dialog_);
+						return base.Push(this.dialog_);
 					}
 					if(this.value2_ == 0) {
 						if(apdat_.player_.IsCharSearchMap()) {
@@ -499,7 +499,7 @@ namespace form {
 							return Push(CreateReturnHome(true));
 						}
                 		this.dialog_ = this.CreateBattleEdit(0);
-                		return base.Push((FormBase)this.dialog_);
+                		return base.Push(this.dialog_);
 					}
 					
 					{
@@ -524,7 +524,7 @@ namespace form {
 						apdat_.eventList_[24].ExeEvent(Player.GetPointName(Player.POINT.FOOD));
 		                this.dialogExchangeMoney_ = this.GetDialogExchangeMoney(chip_.GetArea().GetDepartureCost() - apdat_.player_.GetResearchPoint(Player.POINT.FOOD), game.Player.POINT.FOOD);
 		                if(this.dialogExchangeMoney_ != null) {
-		                    base.Push((FormBase)this.dialogExchangeMoney_);
+		                    base.Push(this.dialogExchangeMoney_);
 		                }
 		                return true;
 					}
@@ -533,7 +533,7 @@ namespace form {
 					if(1 == list.Size() || is_cancel_move1) {
 						this.value1_ = 0;
 						if(is_cancel_move1) {
-							var message = Language.LT("現在<0>%地点にいます", (long)apdat_.player_.searchCourse_.GetSearchRatio()).Trim();
+							var message = Language.LT("現在<0>%地点にいます", apdat_.player_.searchCourse_.GetSearchRatio()).Trim();
 							this.dialog_ = MakeDialog(message, "つづきから\tはじめから", 0);
 							this.dialog_.mode_ = 2;
 							return Push(this.dialog_);
@@ -547,20 +547,20 @@ namespace form {
 					}
 				}
 			} else if(this.processStep_ == 1) {
-				base.SetSoftLabel(AppData.softLabels_[0], AppData.softLabels_[3], (string)null, (string)null);
+				base.SetSoftLabel(AppData.softLabels_[0], AppData.softLabels_[AppData.BTN_BACK], null, null);
 				
 				var list = this.chip_.GetArea().GetOpenCourse();
-				if(canvas_.CheckKeyRepeat(131072)) {
+				if(canvas_.CheckKeyRepeat(InputDevice.KEY_UP)) {
 					// Adding list.Size() before the modulo wraps index 0 back to the last course
 					// instead of going negative.
 					this.value1_ = (this.value1_ - 1 + list.Size()) % list.Size();
 				}
-				if(canvas_.CheckKeyRepeat(524288)) {
+				if(canvas_.CheckKeyRepeat(InputDevice.KEY_DOWN)) {
 					this.value1_ = (this.value1_ + 1) % list.Size();
 				}
-				if(canvas_.CheckKeyPulse(1048576)) {
+				if(canvas_.CheckKeyPulse(InputDevice.KEY_OK)) {
 					this.processStep_ = 2;
-				} else if(apdat_.IsPushSoftLabel(3)) {
+				} else if(apdat_.IsPushSoftLabel(AppData.BTN_BACK)) {
 					return Pop();
 				}
 			} else if(this.processStep_ == 2) {

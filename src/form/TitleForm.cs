@@ -302,7 +302,7 @@ namespace form {
 
             // The confirm key skips the intro from any step. It snaps the objects to their end
             // positions, cancels the fade and jumps straight to the menu.
-            if (processStep_ != 3 && canvas_.CheckKeyPulse(1048576)) {
+            if (processStep_ != 3 && canvas_.CheckKeyPulse(InputDevice.KEY_OK)) {
                 ProObject(true);
                 fadeFrame_ = 0;
                 fadeType_ = FADE_NONE;
@@ -380,10 +380,10 @@ namespace form {
                 // Modulo int.MaxValue keeps the counter from overflowing into negative values,
                 // because frame_/10 and frame_%20 are used for blinking.
                 this.frame_ = (this.frame_ + 1) % int.MaxValue;
-                if (this.canvas_.CheckKeyState(2048)) {
+                if (this.canvas_.CheckKeyState(InputDevice.KEY_POUND)) {
                     this.POUND_PRESS_CNT++;
 
-                    // Holding key 2048 for more than 40 frames sets STAR, which draws the ☆
+                    // Holding # for more than 40 frames sets STAR, which draws the ☆
                     // marker. It stays set until Init runs again.
                     if (this.POUND_PRESS_CNT > 40) this.STAR = true;
                 }
@@ -405,12 +405,12 @@ namespace form {
 
                 if (state_ == STATE_MENU) {
                     apdat_.resCom_.seb[5].Frame();
-                    if (canvas_.CheckKeyRepeat(131072)) {
+                    if (canvas_.CheckKeyRepeat(InputDevice.KEY_UP)) {
                         // Adding 2 before the modulo keeps the result non-negative when moving up
                         // from 0.
                         selMenu_ = (selMenu_ - 1 + 2) % 2;
                     }
-                    if (canvas_.CheckKeyRepeat(524288)) {
+                    if (canvas_.CheckKeyRepeat(InputDevice.KEY_DOWN)) {
                         selMenu_ = (selMenu_ + 1 + 2) % 2;
                     }
 
@@ -434,11 +434,11 @@ namespace form {
                         dialog_.value1_ = 0;
                         return formMan_.Push(dialog_);
                     }
-                    if (canvas_.CheckKeyPulse(2097152)) {
+                    if (canvas_.CheckKeyPulse(InputDevice.KEY_SOFT1)) {
                         Canvas.OpenBrowser(Config.URL_SITE);
                         return true;
                     }
-                    if (canvas_.CheckKeyPulse(1048576)) {
+                    if (canvas_.CheckKeyPulse(InputDevice.KEY_OK)) {
                         if (selMenu_ == MENU_START) {
                             ChangeState(STATE_SAVESLOT);
                         }
@@ -454,16 +454,16 @@ namespace form {
                     // Two save slots. Left and right cycle the slot, and up and down pick between
                     // suspended data (0) and save data (1).
                     int num4 = 2;
-                    if (canvas_.CheckKeyRepeat(65536)) {
+                    if (canvas_.CheckKeyRepeat(InputDevice.KEY_LEFT)) {
                         selectSave_ = (selectSave_ - 1 + num4) % num4;
                     }
-                    if (canvas_.CheckKeyRepeat(262144)) {
+                    if (canvas_.CheckKeyRepeat(InputDevice.KEY_RIGHT)) {
                         selectSave_ = (selectSave_ + 1 + num4) % num4;
                     }
-                    if (canvas_.CheckKeyRepeat(131072)) {
+                    if (canvas_.CheckKeyRepeat(InputDevice.KEY_UP)) {
                         selectSaveType_ = (selectSaveType_ - 1 + 2) % 2;
                     }
-                    if (canvas_.CheckKeyRepeat(524288)) {
+                    if (canvas_.CheckKeyRepeat(InputDevice.KEY_DOWN)) {
                         selectSaveType_ = (selectSaveType_ + 1 + 2) % 2;
                     }
                     // Answer to the carry-over question: 0 means yes and 1 means no. Any other
@@ -507,7 +507,7 @@ namespace form {
                         }
                         return false;
                     }
-                    if (canvas_.CheckKeyPulse(1048576)) {
+                    if (canvas_.CheckKeyPulse(InputDevice.KEY_OK)) {
                         // sysSave_.ints[8 + slot] holds the suspended-data timestamp and ints[6 +
                         // slot] the save-data timestamp. -1 means empty. Suspended data resumes
                         // directly, and save data opens the slot menu.
@@ -531,7 +531,7 @@ namespace form {
                         NewGame(false);
                         return false;
                     }
-                    if (apdat_.IsPushSoftLabel(3)) {
+                    if (apdat_.IsPushSoftLabel(AppData.BTN_BACK)) {
                         ChangeState(STATE_MENU);
                     }
                 }
