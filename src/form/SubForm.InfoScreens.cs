@@ -330,8 +330,8 @@ namespace form
 
         	// 絡んでくるやつの表示
         	if (0 < apdat_.humans_[(int)game.Island.HUMAN_TYPE.ALLIES].Size()) {
-        		Human enemy = (Human)apdat_.humans_[(int)game.Island.HUMAN_TYPE.ALLIES].ElementAt(0);
-        		enemy.enemyModel_.Draw(g, 61, 91, 0, 3, 0);
+        		Human ally = (Human)apdat_.humans_[(int)game.Island.HUMAN_TYPE.ALLIES].ElementAt(0);
+        		ally.enemyModel_.Draw(g, 61, 91, 0, 3, 0);
         	}
 
         	// 名前のボックス
@@ -362,24 +362,24 @@ namespace form
         	g.SetColor(134, 92, 72);
 
         	// 島数
-        	int len1 = 0;
+        	int islandCount = 0;
         	for (int i = 0; i < apdat_.islandList_.Length; i++) {
         		if (apdat_.islandList_[i].IsFindIsland()) {
-        			len1 += 1;
+        			islandCount += 1;
         		}
         	}
-        	g.DrawString(Language.LT("", len1), sw / 2, 110, 2);
+        	g.DrawString(Language.LT("", islandCount), sw / 2, 110, 2);
 
-        	int len2 = 0;
+        	int perfectAreaCount = 0;
         	for (int i = 0; i < apdat_.areaList_.Length; i++) {
         		if (apdat_.areaList_[i] == null) {
         			continue;
         		}
         		if (apdat_.areaList_[i].perfect_ == (int)game.Island.AREA_PERFECT.FURNISH) {
-        			len2 += 1;
+        			perfectAreaCount += 1;
         		}
         	}
-        	g.DrawString(Language.LT("", len2), sw / 2, 126, 2);
+        	g.DrawString(Language.LT("", perfectAreaCount), sw / 2, 126, 2);
 
 			// 住民
 			TextLayout.Draw(g, Language.LT("住民<0>人", apdat_.humans_[(int)game.Island.HUMAN_TYPE.RESIDENT].Size() - 1), 11, 155, 48, 12, Graphics.GetColorOfRGB(134, 92, 72), 4, TextLayout.COM_BAE);
@@ -631,19 +631,19 @@ namespace form
 
         		// ディテールのページ
         		g.SetClip(12, 27, 198, 64);
-        		ChipModel chipModelAfter = apdat_.chipModel_[rebuild.srcChip_];
-        		chipModelAfter.Draw(g, 33, 57, (int)Chip.TREE_STATE.TREE_TOUCH);
+        		ChipModel chipModelBefore = apdat_.chipModel_[rebuild.srcChip_];
+        		chipModelBefore.Draw(g, 33, 57, (int)Chip.TREE_STATE.TREE_TOUCH);
         		g.SetColor(AppData.COLOR_FONT_GRAY);
-        		g.DrawString(chipModelAfter.name_, 62, 76, 2);
+        		g.DrawString(chipModelBefore.name_, 62, 76, 2);
         		for (int i = 0; i < 4; i++)
         		{
         			apdat_.resCom_.DrawSeb(g, 99 + i * 5 + 6, 61, 27, 1);
         		}
 
-        		ChipModel chipModelBefore = apdat_.chipModel_[rebuild.dstChip_];
-        		chipModelBefore.Draw(g, 129, 57, (int)Chip.TREE_STATE.TREE_TOUCH);
+        		ChipModel chipModelAfter = apdat_.chipModel_[rebuild.dstChip_];
+        		chipModelAfter.Draw(g, 129, 57, (int)Chip.TREE_STATE.TREE_TOUCH);
         		g.SetColor(AppData.COLOR_FONT_BLUE);
-        		g.DrawString(chipModelBefore.name_, 159, 76, 2);
+        		g.DrawString(chipModelAfter.name_, 159, 76, 2);
         		g.ClearClip();
 
         		// ディテールのページ

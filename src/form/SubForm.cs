@@ -80,7 +80,7 @@ namespace form {
 						g.SetRenderMode();
 		        	}
 		        	
-		        	var seb = apdat_.resCom_.seb[6].GetCurFrame();
+		        	var cursorFrame = apdat_.resCom_.seb[6].GetCurFrame();
 		        	var is_focus = value1_ == i && value2_ == j;
 		        	if(is_focus) {
 			        	g.ClearClip();
@@ -92,7 +92,7 @@ namespace form {
 						g.SetColor(confirm ? Graphics.GetColorOfRGB(73, 255, 198) : Graphics.GetColorOfRGB(255, 189, 73));
 						g.DrawRect(x + 3 + 1, y + 12 + 1 + h3, 51, 89); // 前
 						if(processStep_ == 0 || processStep_ == 3) {
-			        		apdat_.resCom_.DrawSeb(g, x - 3, y + 62, 6, seb);
+			        		apdat_.resCom_.DrawSeb(g, x - 3, y + 62, 6, cursorFrame);
 						}
 		        	}
 		        	
@@ -107,7 +107,7 @@ namespace form {
 								g.DrawRect(x + 3 + 2, y + 12 + 2 + h3, 49, 87); // 後ろ
 								g.SetColor(255, 189, 73);
 								g.DrawRect(x + 3 + 1, y + 12 + 1 + h3, 51, 89); // 前
-				        		apdat_.resCom_.DrawSeb(g, x - 3, y + 62, 6, seb);
+				        		apdat_.resCom_.DrawSeb(g, x - 3, y + 62, 6, cursorFrame);
 							}
 						}
 						if(enemy != null) {
@@ -122,8 +122,8 @@ namespace form {
 						} else {
 							// The English and Chinese labels use a 14-pixel indent, and other
 							// languages use 20.
-							var w3 = Language.GetLanguageCode() == "en-US" || Language.GetLanguageCode() == "zh" ? 14 : 20;
-							apdat_.resCom_.DrawSeb(g, x + w3, y + 56, 9, 5);
+							var indent = Language.GetLanguageCode() == "en-US" || Language.GetLanguageCode() == "zh" ? 14 : 20;
+							apdat_.resCom_.DrawSeb(g, x + indent, y + 56, 9, 5);
 						}
 					} else {
 						if(enemy != null) {
@@ -137,8 +137,8 @@ namespace form {
 							}
 							enemy.Draw(g, x + 31, y + 72 - 1 + (enemy.GetSizeHeight(false) - Enemy.GetSizeHeight(0, false)) + (enemy.IsDead() ? 10 : 0), 0);
 						} else {
-							var w3 = Language.GetLanguageCode() == "en-US" || Language.GetLanguageCode() == "zh" ? 14 : 20;
-							apdat_.resCom_.DrawSeb(g, x + w3, y + 56, 9, 5);
+							var indent = Language.GetLanguageCode() == "en-US" || Language.GetLanguageCode() == "zh" ? 14 : 20;
+							apdat_.resCom_.DrawSeb(g, x + indent, y + 56, 9, 5);
 						}
 					}
 
@@ -154,8 +154,8 @@ namespace form {
 							// The bob offset value3_/4%2 moves the balloon by one pixel every 4
 							// ticks while value3_ is positive.
 							apdat_.DrawBalloon(g, 14, x + 29, y + 14 - (this.value3_ / 4 % 2) + 3, 12, 0);
-				            var ww = g.GetFont().StringWidth(AppData.BalloonTexts[14]);
-							apdat_.resCom_.DrawSeb(g, x + 29 - 3 - ww / 2, (y - 3) - (this.value3_ / 4 % 2) + 3, 64, 0);
+				            var balloonW = g.GetFont().StringWidth(AppData.BalloonTexts[14]);
+							apdat_.resCom_.DrawSeb(g, x + 29 - 3 - balloonW / 2, (y - 3) - (this.value3_ / 4 % 2) + 3, 64, 0);
 						}
 					}
 					
@@ -224,7 +224,7 @@ namespace form {
 							g.SetRenderMode();
 			        	}
 			        	
-			        	var seb = apdat_.resCom_.seb[6].GetCurFrame();
+			        	var cursorFrame = apdat_.resCom_.seb[6].GetCurFrame();
 			        	var is_focus = value1_ == i && value2_ == j;
 			        	if(is_focus) {
 				        	g.ClearClip();
@@ -236,7 +236,7 @@ namespace form {
 							g.SetColor(confirm ? Graphics.GetColorOfRGB(73, 255, 198) : Graphics.GetColorOfRGB(255, 189, 73));
 							g.DrawRect(x + 3 + 1, y + 12 + 1 + h3, 51, 21); // 前
 							if(processStep_ == 0 || processStep_ == 3) {
-				        		apdat_.resCom_.DrawSeb(g, x - 3, y + 27, 6, seb);
+				        		apdat_.resCom_.DrawSeb(g, x - 3, y + 27, 6, cursorFrame);
 							}
 				        	g.SetClip(x + 2, y + 12, 56, 26);
 			        	}
@@ -252,7 +252,7 @@ namespace form {
 									g.DrawRect(x + 3 + 2, y + 12 + 2 + h3, 49, 19); // 後ろ
 									g.SetColor(255, 189, 73);
 									g.DrawRect(x + 3 + 1, y + 12 + 1 + h3, 51, 21); // 前
-					        		apdat_.resCom_.DrawSeb(g, x - 3, y + 27, 6, seb);
+					        		apdat_.resCom_.DrawSeb(g, x - 3, y + 27, 6, cursorFrame);
 					        		g.SetClip(x + 2, y + 12, 56, 26);
 								}
 							}
@@ -264,8 +264,8 @@ namespace form {
 								}
 								enemy.Draw(g, x + 31, y + 37 - 1 + (enemy.GetSizeHeight(false) - Enemy.GetSizeHeight(0, false)) + (enemy.IsDead() ? 10 : 0), 0, 3, f);
 							} else {
-								var w3 = Language.GetLanguageCode() == "en-US" || Language.GetLanguageCode() == "zh" ? 14 : 20;
-								apdat_.resCom_.DrawSeb(g, x + w3, y + 21, 9, 5);
+								var indent = Language.GetLanguageCode() == "en-US" || Language.GetLanguageCode() == "zh" ? 14 : 20;
+								apdat_.resCom_.DrawSeb(g, x + indent, y + 21, 9, 5);
 							}
 						} else {
 							if(enemy != null) {
@@ -277,8 +277,8 @@ namespace form {
 								}
 								enemy.Draw(g, x + 31, y + 37 - 1 + (enemy.GetSizeHeight(false) - Enemy.GetSizeHeight(0, false)) + (enemy.IsDead() ? 10 : 0), 0);
 							} else {
-								var w3 = Language.GetLanguageCode() == "en-US" || Language.GetLanguageCode() == "zh" ? 14 : 20;
-								apdat_.resCom_.DrawSeb(g, x + w3, y + 21, 9, 5);
+								var indent = Language.GetLanguageCode() == "en-US" || Language.GetLanguageCode() == "zh" ? 14 : 20;
+								apdat_.resCom_.DrawSeb(g, x + indent, y + 21, 9, 5);
 							}
 						}
 						
@@ -306,46 +306,46 @@ namespace form {
 			// Shows the name, HP and MP of the focused cell, or of the selected cell while step 3
 			// is confirming. An empty cell (-1) ends drawing here, so the start prompt below is
 			// skipped too.
-			var str_name = qlist1_[value1_][value2_];
+			var shown = qlist1_[value1_][value2_];
         	if(processStep_ == 3) {
-				str_name = qlist1_[selectY_][selectX_];
+				shown = qlist1_[selectY_][selectX_];
         	}
-            if(str_name < 0) {
+            if(shown < 0) {
 	            return;
 	        }
-            Enemy e = (Enemy)apdat_.player_.enemyBox_.ElementAt(str_name);
+            Enemy e = (Enemy)apdat_.player_.enemyBox_.ElementAt(shown);
             TextLayout.Draw(g, e.name_, 10, 157, 66, 12, AppData.COLOR_FONT_BLUE, 6, 32);
             g.SetColor(AppData.COLOR_FONT_GRAY);
             g.DrawString("HP", 76, 157);
             // At 30 percent of the maximum or below, the current HP is wrapped in a red color tag.
-            var unsafe_ = e.battleHP_ * 100 / e.GetParam(0) <= 30;
-            var str1 = string.Empty;
-            if(unsafe_) {
-            	str1 = "<co=255,0,0>" + e.battleHP_ + "</co>/" + e.GetParam(0);
+            var low = e.battleHP_ * 100 / e.GetParam(0) <= 30;
+            var text = string.Empty;
+            if(low) {
+            	text = "<co=255,0,0>" + e.battleHP_ + "</co>/" + e.GetParam(0);
         	} else {
-            	str1 = e.battleHP_ + "/" + e.GetParam(0);
+            	text = e.battleHP_ + "/" + e.GetParam(0);
         	}
             if(Jp()) {
 	            g.SetColor(AppData.COLOR_FONT_GRAY);
-	            g.DrawString2(str1, 119, 157, 2);
+	            g.DrawString2(text, 119, 157, 2);
 			} else {
-            	TextLayout.Draw(g, str1, 90, 157, 66, 12, AppData.COLOR_FONT_GRAY, 6, 34);
+            	TextLayout.Draw(g, text, 90, 157, 66, 12, AppData.COLOR_FONT_GRAY, 6, 34);
 			}
             g.SetColor(AppData.COLOR_FONT_GRAY);
             g.DrawString("MP", 154, 157);
             // Same rule as HP, applied to MP against parameter 2. A zero maximum in either
             // parameter would throw on the division.
-            unsafe_ = e.battleMP_ * 100 / e.GetParam(2) <= 30;
-            if(unsafe_) {
-            	str1 = "<co=255,0,0>" + e.battleMP_ + "</co>/" + e.GetParam(2);
+            low = e.battleMP_ * 100 / e.GetParam(2) <= 30;
+            if(low) {
+            	text = "<co=255,0,0>" + e.battleMP_ + "</co>/" + e.GetParam(2);
         	} else {
-            	str1 = e.battleMP_ + "/" + e.GetParam(2);
+            	text = e.battleMP_ + "/" + e.GetParam(2);
         	}
             if(Jp()) {
 				g.SetColor(AppData.COLOR_FONT_GRAY);
-				g.DrawString2(str1, 192, 157, 2);
+				g.DrawString2(text, 192, 157, 2);
 			} else {
-            	TextLayout.Draw(g, str1, 172, 157, 48, 12, AppData.COLOR_FONT_GRAY, 6, 34);
+            	TextLayout.Draw(g, text, 172, 157, 48, 12, AppData.COLOR_FONT_GRAY, 6, 34);
 			}
 			
         	if(processStep_ == 3) {
@@ -399,15 +399,15 @@ namespace form {
 			if(apdat_.eventList_[535].ExeEvent()) {
 				return true;
 			}
-			bool is_clear;
+			bool is_searching_elsewhere;
 			{
-				// is_clear means a search is running in a different area. If the player is not in
+				// While the player searches in a different area and is not in
 				// state 0, this form cannot be used and shows a busy dialog.
-				is_clear = apdat_.player_.searchCourse_ != null && !ReferenceEquals(chip_.GetArea(), apdat_.player_.searchCourse_.GetCourse().GetArea());
+				is_searching_elsewhere = apdat_.player_.searchCourse_ != null && !ReferenceEquals(chip_.GetArea(), apdat_.player_.searchCourse_.GetCourse().GetArea());
 				
-				if(is_clear && apdat_.player_.searchCourse_ != null && apdat_.player_.state_ != 0) {
-					var cancelEvent = Language.LT("<0>を\n探検中です", apdat_.player_.searchCourse_.GetCourse().GetArea().name_);
-					base.Push(MakeDialog(cancelEvent));
+				if(is_searching_elsewhere && apdat_.player_.searchCourse_ != null && apdat_.player_.state_ != 0) {
+					var message = Language.LT("<0>を\n探検中です", apdat_.player_.searchCourse_.GetCourse().GetArea().name_);
+					base.Push(MakeDialog(message));
 					return Pop();
 				}
 			}
@@ -463,10 +463,10 @@ namespace form {
 				// confirm into a cancel prompt. In state 0 it becomes the resume-or-restart choice
 				// instead.
 				var is_cancel_move = apdat_.player_.searchCourse_ != null && ReferenceEquals(chip_.GetArea(), apdat_.player_.searchCourse_.GetCourse().GetArea());
-				var is_cancel_move1 = false;
+				var is_resume_choice = false;
 				if(is_cancel_move && apdat_.player_.searchCourse_ != null && apdat_.player_.state_ == 0) {
 					is_cancel_move = false;
-					is_cancel_move1 = true;
+					is_resume_choice = true;
 				}
 				if(canvas_.CheckKeyRepeat(InputDevice.KEY_UP) || canvas_.CheckKeyRepeat(InputDevice.KEY_DOWN)) {
 					scrollValue_ = (scrollValue_ + 1) % 2;
@@ -482,13 +482,13 @@ namespace form {
 						if(apdat_.player_.state_ == 1) {
 							return true;
 						}
-						var cancelEvent = string.Empty;
+						var message = string.Empty;
 						if(apdat_.player_.IsCharSearchMap()) {
-							cancelEvent = Language.LT("探検を中断し\n<0>に戻りますか", apdat_.player_.GetHomeIsland().GetName());
-							this.dialog_ = MakeDialog(cancelEvent, SubForm.BUTTONSTR_HAI_IIE, 1);
+							message = Language.LT("探検を中断し\n<0>に戻りますか", apdat_.player_.GetHomeIsland().GetName());
+							this.dialog_ = MakeDialog(message, SubForm.BUTTONSTR_HAI_IIE, 1);
 						} else {
-							cancelEvent = "探検を中断しますか";
-							this.dialog_ = MakeDialog(cancelEvent, SubForm.BUTTONSTR_HAI_IIE, 1);
+							message = "探検を中断しますか";
+							this.dialog_ = MakeDialog(message, SubForm.BUTTONSTR_HAI_IIE, 1);
 						}
 						this.dialog_.mode_ = 1;
 						return base.Push(this.dialog_);
@@ -530,9 +530,9 @@ namespace form {
 					}
 					
 					var list = chip_.GetArea().GetOpenCourse();
-					if(1 == list.Size() || is_cancel_move1) {
+					if(1 == list.Size() || is_resume_choice) {
 						this.value1_ = 0;
-						if(is_cancel_move1) {
+						if(is_resume_choice) {
 							var message = Language.LT("現在<0>%地点にいます", apdat_.player_.searchCourse_.GetSearchRatio()).Trim();
 							this.dialog_ = MakeDialog(message, "つづきから\tはじめから", 0);
 							this.dialog_.mode_ = 2;

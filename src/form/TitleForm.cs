@@ -52,8 +52,8 @@ namespace form {
         /// </summary>
         private static string[] menuList_ = new string[] { "スタート", kairo.common.cfg.Config.TRIAL_VERSION ? "正式版へ" : "ハイスコア" };
         private static long testTime_ = java.lang.JSystem.CurrentTimeMillis();
-        private int POUND_PRESS_CNT = 0;
-        private bool STAR = false;
+        private int poundPressCount_ = 0;
+        private bool star_ = false;
         /// <summary>
         /// Vertical offsets for the logo bob, one step per drawn frame. 48 entries give one cycle
         /// every 48 frames, and the amplitude is ±3 px.
@@ -138,8 +138,8 @@ namespace form {
             sp.SetMute(0, apdat_.sysSave_.ints[3] == 0);
             sp.SetVolume(1, apdat_.sysSave_.ints[4] * 51);
             sp.SetMute(1, apdat_.sysSave_.ints[4] == 0);
-            this.POUND_PRESS_CNT = 0;
-            this.STAR = false;
+            this.poundPressCount_ = 0;
+            this.star_ = false;
 
             this.newGameDialog_ = new SubForm(SubForm.TYPE_NEW_GAME);
             objects_ = new Vector();
@@ -150,7 +150,7 @@ namespace form {
 
             // The intro shows two enemies. It prefers two chosen at random from the saved set. If
             // that cannot be done, it falls back to the first two whose firstFriend_ is not 1.
-            var existsMainSave = true;
+            var useFirstEnemies = true;
             // bins[0] layout: an int length followed by one byte per enemy index. A 0 byte marks a
             // candidate, but only when the index has a live enemyList_ entry.
             if (0 < apdat_.sysSave_.bins[0].Length) {
@@ -181,16 +181,16 @@ namespace form {
                             }
                             frees.RemoveAt(r);
                         }
-                        existsMainSave = false;
+                        useFirstEnemies = false;
                     }
                 }
                 catch (System.Exception) {
                     objects_.RemoveAllElements();
                     AddObject(OBJTYPE_CHAR, 240, 730, 170, 680, 3, 0, 0);
-                    existsMainSave = true;
+                    useFirstEnemies = true;
                 }
             }
-            if (existsMainSave) {
+            if (useFirstEnemies) {
                 var createCt = 0;
                 for (var i2 = 0; i2 < apdat_.enemyList_.Length; i2++) {
                     var enemy = apdat_.enemyList_[i2];
@@ -381,14 +381,14 @@ namespace form {
                 // because frame_/10 and frame_%20 are used for blinking.
                 this.frame_ = (this.frame_ + 1) % int.MaxValue;
                 if (this.canvas_.CheckKeyState(InputDevice.KEY_POUND)) {
-                    this.POUND_PRESS_CNT++;
+                    this.poundPressCount_++;
 
-                    // Holding # for more than 40 frames sets STAR, which draws the ☆
+                    // Holding # for more than 40 frames sets star_, which draws the ☆
                     // marker. It stays set until Init runs again.
-                    if (this.POUND_PRESS_CNT > 40) this.STAR = true;
+                    if (this.poundPressCount_ > 40) this.star_ = true;
                 }
                 else {
-                    this.POUND_PRESS_CNT = 0;
+                    this.poundPressCount_ = 0;
                 }
 
                 // adOffMarket_ is set by a touch on the remove-ads button. It is acted on only
@@ -453,12 +453,12 @@ namespace form {
                     apdat_.resCom_.seb[5].Frame();
                     // Two save slots. Left and right cycle the slot, and up and down pick between
                     // suspended data (0) and save data (1).
-                    int num4 = 2;
+                    int slotCount = 2;
                     if (canvas_.CheckKeyRepeat(InputDevice.KEY_LEFT)) {
-                        selectSave_ = (selectSave_ - 1 + num4) % num4;
+                        selectSave_ = (selectSave_ - 1 + slotCount) % slotCount;
                     }
                     if (canvas_.CheckKeyRepeat(InputDevice.KEY_RIGHT)) {
-                        selectSave_ = (selectSave_ + 1 + num4) % num4;
+                        selectSave_ = (selectSave_ + 1 + slotCount) % slotCount;
                     }
                     if (canvas_.CheckKeyRepeat(InputDevice.KEY_UP)) {
                         selectSaveType_ = (selectSaveType_ - 1 + 2) % 2;
@@ -469,13 +469,13 @@ namespace form {
                     // Answer to the carry-over question: 0 means yes and 1 means no. Any other
                     // result just closes the prompt.
                     if (null != this.takeDataDialog_) {
-                        int choiceDataDialogResult_ = takeDataDialog_.result_;
+                        int takeDataResult = takeDataDialog_.result_;
                         takeDataDialog_ = null;
-                        if (choiceDataDialogResult_ == 0) {
+                        if (takeDataResult == 0) {
                             NewGame(true);
                             return true;
                         }
-                        if (choiceDataDialogResult_ == 1) {
+                        if (takeDataResult == 1) {
                             NewGame(false);
                             return true;
                         }
@@ -581,10 +581,10 @@ namespace form {
             int yohakuPxWidth = 512;
             var hasLandscapeSpace = view_.GetGameWidth() > CLOUD_ADD_WIDTH_SIZE;
 
-            g.SetOrigin((float)((view_.GetGameWidth() - 240) / 2), 0f);
+            g.SetOrigin((view_.GetGameWidth() - 240) / 2, 0f);
             this.orgX_ = g.GetOriginX();
             g.SetColor(0, 0, 0);
-            g.FillRect(0f, 0f, (float)view_.GetGameWidth(), (float)view_.GetGameHeight());
+            g.FillRect(0f, 0f, view_.GetGameWidth(), view_.GetGameHeight());
             if (this.processStep_ != 3) {
                 surface.GameView.AddTouch(4);
             }
@@ -615,21 +615,20 @@ namespace form {
                 apdat_.resTitle_.DrawSeb(g, 0, 10 + logoTable_[logoFrame_], RESTITLE_SEB_LOGO);
 
                 if (state_ == STATE_MENU) {
-                    var strArray = menuList_;
                     if (state_ == STATE_MENU) {
                         g.SetColor(255, 255, 255);
-                        for (int i3 = 0; i3 < strArray.Length; i3++) {
+                        for (int i = 0; i < menuList_.Length; i++) {
                             // Menu rows are 26 px apart, and the first row sits at 186+yOf−26.
-                            apdat_.resTitle_.DrawSeb(g, 2, 186 + (i3 * 26) - 26 + yOf, RESTITLE_SEB_SELECT, selMenu_ == i3 ? 1 : 0);
-                            g.SetColor((i3 == selMenu_) ? Graphics.GetColorOfRGB(255, 255, 255) : Graphics.GetColorOfRGB(200, 200, 200));
-                            g.DrawString(strArray[i3], 46, 192 + (i3 * 26) - 26 + yOf, 2);
-                            if (i3 == selMenu_) {
-                                apdat_.resTitle_.DrawSeb(g, 85, 186 + (i3 * 26) + 2 - 26 + yOf, 0);
+                            apdat_.resTitle_.DrawSeb(g, 2, 186 + (i * 26) - 26 + yOf, RESTITLE_SEB_SELECT, selMenu_ == i ? 1 : 0);
+                            g.SetColor((i == selMenu_) ? Graphics.GetColorOfRGB(255, 255, 255) : Graphics.GetColorOfRGB(200, 200, 200));
+                            g.DrawString(menuList_[i], 46, 192 + (i * 26) - 26 + yOf, 2);
+                            if (i == selMenu_) {
+                                apdat_.resTitle_.DrawSeb(g, 85, 186 + (i * 26) + 2 - 26 + yOf, 0);
                             }
                             // The touch id carries the row index in its low bits. SetTouchValue
                             // uses the masked value 196608 to route it to selMenu_.
-                            surface.GameView.AddTouch(g, RESTITLE_SEB_SELECT, 2, 186 + (i3 * 26) - 26 + yOf,
-                                apdat_.resTitle_.seb[RESTITLE_SEB_SELECT], 0, 196608 | i3);
+                            surface.GameView.AddTouch(g, RESTITLE_SEB_SELECT, 2, 186 + (i * 26) - 26 + yOf,
+                                apdat_.resTitle_.seb[RESTITLE_SEB_SELECT], 0, 196608 | i);
                         }
 
                         var billing = MyBilling.GetInstance();
@@ -664,16 +663,16 @@ namespace form {
                         // The translated subtitle is shown only for non-Japanese languages other
                         // than en-US and zh-CN, and not for codes starting with "*".
                         if (!MyFormBase.Jp() && Language.GetLanguageCode() != null && Language.GetLanguageCode() != "en-US" && Language.GetLanguageCode() != "zh-CN" && !Language.GetLanguageCode().StartsWith("*")) {
-                            var sx = MyFormBase.LT("開拓サバイバル島");
+                            var subtitle = MyFormBase.LT("開拓サバイバル島");
                             g.PushFont(9);
                             // Width is at least 80 px so the backing strip is never too narrow.
-                            var strW = AppData.ClampMin(g.StringWidth(sx), 80);
+                            var strW = AppData.ClampMin(g.StringWidth(subtitle), 80);
                             var strY = 130;
 
                             g.SetColor(0, 0, 0, 96);
                             g.FillRect(120 - strW / 2 - 1, strY - 0.5f, strW + 2, g.GetFont(null).GetHeight() + 1);
                             g.SetColor(255, 255, 255);
-                            g.DrawString(sx, 120, strY, 2);
+                            g.DrawString(subtitle, 120, strY, 2);
 
                             g.PopFont();
                         }
@@ -701,7 +700,7 @@ namespace form {
                     }
                 }
 
-                if (this.STAR) {
+                if (this.star_) {
                     g.SetColor(kairo.unity.ui.Graphics.GetColorOfRGB(255, 0, 0));
                     g.DrawString("☆", 2, 1f);
                 }
@@ -813,20 +812,19 @@ namespace form {
             if (100 < ratio) {
                 ratio = 100;
             }
-            var aray = spriteLayout;
             var images = apdat_.resTitle_.img;
 
-            for (int i = 0; i < aray.Length; i++) {
-                int[] ary = aray[i];
+            for (int i = 0; i < spriteLayout.Length; i++) {
+                int[] ary = spriteLayout[i];
                 if (ary[1] < 0) {
                     continue;
                 }
-                // Deeper layers get larger vertical offsets. durend grows with the index, but
+                // Deeper layers get larger vertical offsets. depth grows with the index, but
                 // integer division makes it 0 for the front layers when the layout is short.
-                int durend = (i + 1) * 100 / aray.Length / 20;
-                int ofy = ary[5] * (durend * (100 - ratio)) / 100;
+                int depth = (i + 1) * 100 / spriteLayout.Length / 20;
+                int ofy = ary[5] * (depth * (100 - ratio)) / 100;
                 // The last layout entry always stays in place.
-                if (i == aray.Length - 1) {
+                if (i == spriteLayout.Length - 1) {
                     ofy = 0;
                 }
                 g.DrawImage(images[ary[1]], x + ary[6] / 4096, y + ary[7] / 4096 + ofy, ary[2], ary[3], ary[4], ary[5]);
@@ -837,14 +835,14 @@ namespace form {
             for (var j = 0; j < this.sprite_.Length - 1; j++) {
                 var ary = this.sprite_[j];
 
-                var durend = 100;
+                var speed = 100;
 
                 // Wider sprites move more slowly. Horizontal speed in fixed-point falls as column
                 // 4 (width) approaches 169. The last entry of sprite_ is excluded and never
                 // scrolls.
                 var offsetX = 2000 * (100 - ary[4] * 100 / 169) / 100;
 
-                ary[6] = ary[6] - (offsetX + 500) * durend
+                ary[6] = ary[6] - (offsetX + 500) * speed
                         * 4096 / 100 / 10000;
                 // Once a sprite has fully left the left edge, it wraps to the right edge of the
                 // view, with origin correction.
@@ -869,11 +867,11 @@ namespace form {
             for (var j = 0; j < this.sprite2_.Length; j++) {
                 var ary = this.sprite2_[j];
 
-                var durend = 100;
+                var speed = 100;
 
                 var offsetX = 2000 * (100 - ary[4] * 100 / 169) / 100;
 
-                ary[6] = ary[6] - (offsetX + 500) * durend
+                ary[6] = ary[6] - (offsetX + 500) * speed
                         * 4096 / 100 / 10000;
                 if (ary[6] / 4096 < -ary[4] - orgX_) {
                     ary[6] = (view_.GetGameWidth() - orgX_) * 4096;
@@ -905,8 +903,8 @@ namespace form {
                 // The five glow circles grow cubically: radii 40, 41, 48, 67, 104 before the ratio
                 // expansion.
                 int r = 40 + tt * tt * tt;
-                int imageButtonReg = r * ratio / 100;
-                r += imageButtonReg;
+                int grow = r * ratio / 100;
+                r += grow;
                 FillArcCenter(g, x + r, y + r, r);
             }
 
@@ -1095,7 +1093,7 @@ namespace form {
 
                     g.SetColor(Graphics.GetColorOfRGB(30, 30, 30));
                     g.DrawString(LF("10,,+2"), MyFormBase.LT("<0>年<1>月 <2>:<3>", StringUtil.FormatString(JString.ValueOf(year), 2, ' ') + "\t" + (StringUtil.FormatString(JString.ValueOf(month), 2, ' ', false) + "\t" +
-                        StringUtil.FormatString(JString.ValueOf(JString.ValueOf(scheduledTimeStamp / 100)), 2, '0', false) + "\t" + StringUtil.FormatString(JString.ValueOf(JString.ValueOf(scheduledTimeStamp % 100)), 2, '0', false))), 7 + x + 70 - 72, y + 24);
+                        StringUtil.FormatString(JString.ValueOf(scheduledTimeStamp / 100), 2, '0', false) + "\t" + StringUtil.FormatString(JString.ValueOf(scheduledTimeStamp % 100), 2, '0', false))), 7 + x + 70 - 72, y + 24);
 
                     TextLayout.Draw(LF("10,,+1"), g, MyFormBase.YEN("Ｇ", JLong.ParseLong(apdat_.sysSave_.strs[((type == 0) ? 8 : 4) + selectSave_])), 
                         x - 5 + 177 - 68, y + 24, 68, 12, Graphics.GetColorOfRGB(30, 30, 30), 4, 0x24);
