@@ -1,7 +1,5 @@
 using System.IO;
 using kairo.unity;
-using kairo.unity.core;
-using kairo.unity.framework;
 
 using kairo.unity.plat;
 using kairo.unity.surface;
@@ -13,24 +11,10 @@ using java.lang;
 using java.util;
 
 using main;
-using input;
 using surface;
-using connect;
 using form;
-using surface.form;
-using surface.window;
 using game;
-using game.battle;
-using chip;
-using status;
-using manager;
-using layout;
-using sound;
 using data;
-using print;
-using purchase;
-
-using CancelSelect = sound.ADXSoundManager.CancelSelect;
 
 namespace form
 {

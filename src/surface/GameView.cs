@@ -78,6 +78,3 @@ namespace surface {
 		public static bool versionVisible_;
 	}
 }
-
-namespace surface.form { }
-namespace surface.window { }

@@ -1,5 +1,0 @@
-namespace sound {
-	public class ADXSoundManager {
-		public enum CancelSelect { NONE }
-	}
-}
